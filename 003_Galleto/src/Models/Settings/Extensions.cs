@@ -1,0 +1,11 @@
+namespace Galleto.Models.Settings
+{
+    /// <summary>
+    /// Image file format used when saving screenshots.
+    /// </summary>
+    public enum Extensions
+    {
+        Png,
+        Jpg
+    }
+}
