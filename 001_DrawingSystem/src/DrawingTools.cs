@@ -72,7 +72,7 @@ namespace DrawingSystem
 
         Point GetPosition(UIElement element);
 
-        void EntityHasMoved(IDrawingEntity entity, Rect rect);
+        void EntityHasMoved(IDrawingEntity entity, System.Windows.Rect rect);
 
         void ActivateEntity(IDrawingEntity entity);
 
@@ -218,7 +218,7 @@ namespace DrawingSystem
         bool IsBackground { get; }
         bool HasDraft { get; }
 
-        Rect BoundingRect { get; }
+        System.Windows.Rect BoundingRect { get; }
 
         void Expand(Point pos);
 

@@ -132,7 +132,7 @@ namespace DrawingSystem.Controllers
 
 		private void EntityRemoved(IDrawingEntity entity)
 		{
-			RemoveShapes(entity.GetMainShapes());
+			RemoveShapes(entitiesCtrl.RemoveEntity(entity));
 		}
 
 		private void AfterSizeChanged(object sender, SizeChangedEventArgs e)
@@ -516,7 +516,7 @@ namespace DrawingSystem.Controllers
 
 		public void CropImage(int x, int y, int width, int height)
 		{
-			var rect = new Rect(x, y, width, height);
+			var rect = new System.Windows.Rect(x, y, width, height);
 			var offset = imageCtrl.CropCanvas(rect);
 			// The cover is sized to the crop rectangle before the entity coordinates are shifted
 			// by the returned offset.
@@ -612,13 +612,13 @@ namespace DrawingSystem.Controllers
 			}
 		}
 
-		public void EntityHasMoved(IDrawingEntity entity, Rect rect)
+		public void EntityHasMoved(IDrawingEntity entity, System.Windows.Rect rect)
 		{
 			entityHasMoved = true;
 			RecalculateSize(entity, rect);
 		}
 
-		private void RecalculateSize(IDrawingEntity entity, Rect rect)
+		private void RecalculateSize(IDrawingEntity entity, System.Windows.Rect rect)
 		{
 			// Do not resize the canvas in video mode
 			if (VideoMode)

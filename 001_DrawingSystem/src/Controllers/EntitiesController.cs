@@ -128,7 +128,6 @@ namespace DrawingSystem.Controllers
                         aTimer.Stop();
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            RemoveEntity(entity);
                             EntityRemoved?.Invoke(entity);
                         }));
                     };
@@ -392,7 +391,7 @@ namespace DrawingSystem.Controllers
         /// Crop covers and the excluded entity never count. With no entities the infinities stay
         /// put and an empty Rect at (0,0) is returned.
         /// </summary>
-        public Rect GetTotalRect(IDrawingEntity excludeEntity)
+        public System.Windows.Rect GetTotalRect(IDrawingEntity excludeEntity)
         {
             double left = double.PositiveInfinity;
             double top = double.PositiveInfinity;
@@ -409,11 +408,11 @@ namespace DrawingSystem.Controllers
 
             if (left > right || top > bottom)
             {
-                return new Rect();
+                return new System.Windows.Rect();
             }
             else
             {
-                return new Rect(left, top, right - left, bottom - top);
+                return new System.Windows.Rect(left, top, right - left, bottom - top);
             }
         }
     }

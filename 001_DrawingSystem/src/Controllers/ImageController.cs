@@ -192,7 +192,7 @@ namespace DrawingSystem.Controllers
 
         private Rect RotateRectRight(Rect rect)
         {
-            var bmpHeight = Math.Abs(currentAngle) % 180 == 0 ? originalSize.Height * ScaleX : originalSize.Width * ScaleY;
+            var bmpHeight = Math.Abs(currentAngle) % 180 == 0 ? originalSize.Height * ScaleY : originalSize.Width * ScaleX;
             var x = bmpHeight - canvasCtnr.AreaSize.Height - rect.Y;
             var y = rect.X;
             var newRect = new Rect(x, y, rect.Height, rect.Width);

@@ -16,7 +16,7 @@ namespace DrawingSystem.Controls
         /// </summary>
         protected override double? CalculateHeight(double width)
         {
-            if (SelectionWidth != width)
+            if (SelectionHeight != width)
             {
                 return width;
             }

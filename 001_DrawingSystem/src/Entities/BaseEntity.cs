@@ -57,7 +57,7 @@ namespace DrawingSystem.Entities
         /// </summary>
         protected volatile bool IsActivated;
         protected bool IsCommitted;
-        public Rect BoundingRect { get; protected set; }
+        public System.Windows.Rect BoundingRect { get; protected set; }
 
         protected virtual bool HasMoved { get; set; }
 

@@ -142,7 +142,7 @@ namespace DrawingSystem.Entities
             Canvas.SetTop(MainShape, Top - (thickWidth - blurRadius) / 2);
             
             // The bounding rectangle leaves out the stroke and the blur.
-            BoundingRect = new Rect(Left, Top, sizeX, sizeY);
+            BoundingRect = new System.Windows.Rect(Left, Top, sizeX, sizeY);
 
             return new Size(sizeX, sizeY);
         }

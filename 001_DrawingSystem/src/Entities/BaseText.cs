@@ -447,7 +447,7 @@ namespace DrawingSystem.Entities
 
             // BoundingRect uses the unrotated TextSize, so for 90 and -90 its width and height are
             // swapped compared with the border.
-            BoundingRect = new Rect(new Point(left, top), TextSize);
+            BoundingRect = new System.Windows.Rect(new Point(left, top), TextSize);
 
             return TextSize;
         }

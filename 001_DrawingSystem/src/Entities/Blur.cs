@@ -61,8 +61,9 @@ namespace DrawingSystem.Entities
         }
 
         /// <summary>
-        /// Fetches fresh pixels, redraws the blur, then drops them. The shape is hidden during
-        /// capture so its own blur is not copied into the new pixels.
+        /// Fetches fresh pixels and redraws the blur; the pixels are kept, since the history
+        /// snapshot rebuilds the blur from them. The shape is hidden during capture so its own
+        /// blur is not copied into the new pixels.
         /// </summary>
         private void AfterCanvasSizeChanged()
         {
@@ -71,7 +72,6 @@ namespace DrawingSystem.Entities
             MainShape.Visibility = Visibility.Visible;
 
             SetCoordinates(); // redraw blur with new pixel data
-            Source = null; // free memory
         }
 
         protected override Size SetCoordinates()
@@ -86,7 +86,7 @@ namespace DrawingSystem.Entities
             var width = (int)size.Width;
             var height = (int)size.Height;
 
-            // Blurr image only when coordinates invalidated
+            // Blurr image from the kept pixels
             if (width > 0 && height > 0 && Source != null)
             {
                 // Size is truncated to whole pixels; a 10.7 wide area crops 10 pixels.
@@ -118,7 +118,6 @@ namespace DrawingSystem.Entities
         public override void Commit()
         {
             base.Commit();
-            Source = null; // and there's no more need to store it
             ctrl.CanvasSizeChanged += AfterCanvasSizeChanged;
         }
 
