@@ -84,7 +84,6 @@ namespace Galleto
             {
                 Notifications.Instance.SetNotification(Localization.Localization.AuthErrorAlert, ToolTipIcon.None);
                 System.Windows.MessageBox.Show(e.Message);
-                throw;
             }
         }
 

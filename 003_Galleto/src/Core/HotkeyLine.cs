@@ -432,17 +432,17 @@ namespace Galleto.Core
             
             if (e.Hotkey == _arrowOnVideo)
             {
-                VideoLine.Instance.ChooseDrawTool(EntityType.Arrow);
+                VideoLine.Instance.ChooseDrawTool(EntityType.ARROW);
             }
             
             if (e.Hotkey == _rectOnVideo)
             {
-                VideoLine.Instance.ChooseDrawTool(EntityType.Rect);
+                VideoLine.Instance.ChooseDrawTool(EntityType.RECT);
             }
             
             if (e.Hotkey == _penOnVideo)
             {
-                VideoLine.Instance.ChooseDrawTool(EntityType.Pen);
+                VideoLine.Instance.ChooseDrawTool(EntityType.PENCIL);
             }
 
             // Escape reaches this branch only while it is registered, that is, while an operation

@@ -274,7 +274,7 @@ namespace Galleto.Core
                                         var screenshotEditor = new ScreenshotEditor(new ScreenshotTransition()
                                         {
                                             FileName = fileName,
-                                            Source = bitmapSource
+                                            Source = (BitmapSource)bitmapSource
                                         });
 
                                         screenshotEditor.Show();

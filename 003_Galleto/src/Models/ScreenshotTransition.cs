@@ -1,4 +1,4 @@
-using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Galleto.Core;
 
 namespace Galleto.Models
@@ -8,7 +8,7 @@ namespace Galleto.Models
     /// </summary>
     public class ScreenshotTransition
     {
-        public ImageSource Source { get; set; }
+        public BitmapSource Source { get; set; }
         public string FileName { get; set; }
         public string Hash { get; set; }
     }

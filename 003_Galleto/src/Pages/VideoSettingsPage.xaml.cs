@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
-using Galleto.Models.OpenCv;
 using Galleto.Models.Settings;
 using Galleto.ViewModels.Pages;
 using Galleto.Utils;

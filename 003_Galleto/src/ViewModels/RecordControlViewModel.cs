@@ -163,16 +163,16 @@ namespace Galleto.ViewModels
                 switch (tool)
                 {
                     case "Rect":
-                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.Rectangle);
+                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.RECT);
                         break;
                     case "Pencil":
-                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.Pencil);
+                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.PENCIL);
                         break;
                     case "Arrow":
-                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.FlatArrow);
+                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.ARROW);
                         break;
                     default:
-                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.Rectangle);
+                        VideoLine.Instance.ChooseDrawTool(DrawingSystem.Entities.EntityType.RECT);
                         break;
                 }
             }

@@ -1,0 +1,15 @@
+using Galleto.Models.Settings;
+using Galleto.ViewModels.Pages;
+
+namespace Galleto.Pages
+{
+    public partial class AccountSettingsPage
+    {
+        public AccountSettingsPage(SettingsPageArgs a)
+        {
+            InitializeComponent();
+            // The page holds no state of its own; its XAML binds entirely to this view model.
+            DataContext = new AccountSettingsPageViewModel();
+        }
+    }
+}
