@@ -7,9 +7,7 @@ using Galleto.Views;
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows;
-using System.Windows.Threading;
 
 namespace Galleto.ViewModels
 {
@@ -68,7 +66,7 @@ namespace Galleto.ViewModels
                     if (action == DropzoneAction.Upload)
                         MainLine.Instance.UploadVideoByFilePath(file, false);
                     else
-                        OpenVideoEditor(file);
+                        new VideoEditor(file, true).Show();
                 }
                 else if (ImageExtensions.Contains(extension))
                 {
@@ -82,20 +80,6 @@ namespace Galleto.ViewModels
                         }).Show();
                 }
             }
-        }
-
-        private static void OpenVideoEditor(string path)
-        {
-            // Like a finished recording, the video editor runs on its own STA thread.
-            var newWindowThread = new Thread(() =>
-            {
-                var videoEditorWindow = new VideoEditor(path, false);
-                videoEditorWindow.Show();
-                Dispatcher.Run();
-            });
-            newWindowThread.SetApartmentState(ApartmentState.STA);
-            newWindowThread.IsBackground = true;
-            newWindowThread.Start();
         }
 
         private void Move(object param)
