@@ -53,10 +53,7 @@ namespace AForge.Video.DirectShow
     {
         public FilterInfoCollection(Guid category)
         {
-            Category = category;
         }
-
-        public Guid Category { get; }
     }
 
     /// <summary>
@@ -66,12 +63,12 @@ namespace AForge.Video.DirectShow
     {
         public VideoCaptureDevice(string deviceMoniker)
         {
-            Source = deviceMoniker;
         }
 
+        /// <summary>
+        /// Raised with each frame of a running device; no device runs here.
+        /// </summary>
         public event NewFrameEventHandler NewFrame;
-
-        public string Source { get; }
 
         public bool IsRunning { get; private set; }
 
@@ -81,11 +78,6 @@ namespace AForge.Video.DirectShow
         }
 
         public void SignalToStop()
-        {
-            IsRunning = false;
-        }
-
-        public void WaitForStop()
         {
             IsRunning = false;
         }

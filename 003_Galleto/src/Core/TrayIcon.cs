@@ -36,6 +36,16 @@ namespace Galleto.Core
             // Notifications gets this icon so it can show messages through the tray.
             Notifications.Instance.SetTrayIconInstance(_notifyIcon);
 
+            // The icon's text tells that an upload (or a download) runs; the state may come from
+            // any thread, the icon belongs to the UI one.
+            MainLine.Instance.UploadStateObservable.Subscribe(uploading =>
+            {
+                System.Windows.Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    _notifyIcon.Text = uploading ? Localization.Localization.TrayUploading : "Galleto";
+                }));
+            });
+
             _notifyIcon.Click += (sender, args) =>
             {
                 Context.Instance.ShowContext();

@@ -74,7 +74,7 @@ namespace Galleto.ExtensionsMethods
 
             var fullPath = Path.Combine(path, saveFileName);
             bitmapEncoder.Frames.Add(BitmapFrame.Create(source.Source));
-            using (var stream = File.OpenWrite(fullPath + selectedExtension))
+            using (var stream = File.Create(fullPath + selectedExtension))
             {
                 try
                 {
@@ -179,7 +179,7 @@ namespace Galleto.ExtensionsMethods
             bitmapEncoder.Frames.Add(BitmapFrame.Create(source));
 
             var fullPath = Path.Combine(path, saveFileName) + selectedExtension;
-            using var stream = File.OpenWrite(fullPath);
+            using var stream = File.Create(fullPath);
             bitmapEncoder.Save(stream);
         }
 
@@ -302,7 +302,7 @@ namespace Galleto.ExtensionsMethods
             var filePath = saveFiledlg.FileName;
 
             bitmapEncoder.Frames.Add(BitmapFrame.Create(source));
-            using (var stream = File.OpenWrite(filePath))
+            using (var stream = File.Create(filePath))
             {
                 bitmapEncoder.Save(stream);
             }

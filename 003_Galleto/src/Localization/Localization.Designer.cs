@@ -222,6 +222,11 @@ namespace Galleto.Localization
         public static string CloudUploadError => ResourceManager.GetString("CloudUploadError", _resourceCulture);
 
         /// <summary>
+        /// Looks up a localized string similar to Galleto: uploading….
+        /// </summary>
+        public static string TrayUploading => ResourceManager.GetString("TrayUploading", _resourceCulture);
+
+        /// <summary>
         /// Looks up a localized string similar to Arrow.
         /// </summary>
         public static string EditorArrow => ResourceManager.GetString("EditorArrow", _resourceCulture);

@@ -398,6 +398,8 @@ namespace Galleto.Models
         public void RemoveWindowBorders()
         {
             var windowBack = WindowBack;
+            // Forgotten, so the highlight is drawn again when the mouse comes back to that window.
+            _cachedWindowRect = default;
 
             Canvas.SetLeft(windowBack, 0);
             Canvas.SetRight(windowBack, 0);

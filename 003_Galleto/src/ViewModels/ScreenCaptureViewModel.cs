@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Reactive.Disposables;
 using System.Threading;
@@ -326,6 +327,18 @@ namespace Galleto.ViewModels
             ScreenshotLine.Instance.ResetSnapper();
 
             editor?.ReceiveSnap(null);
+        }
+
+        /// <summary>
+        /// A close the capture did not ask for (Alt+F4) is turned into a cancel, so the capture is
+        /// still freed and later captures are not blocked.
+        /// </summary>
+        public void ViewClosing(CancelEventArgs e)
+        {
+            if (!_isActive || _isClosed) return;
+
+            e.Cancel = true;
+            _view.Dispatcher.BeginInvoke(new Action(Cancel));
         }
 
         /// <summary>

@@ -32,9 +32,9 @@ namespace Galleto.ViewModels
         {
             _view = view;
 
-            // The window is created while the application starts, before the interface language
-            // and the lines are set up; the pages (whose settings also bring the Startup shortcut,
-            // the Explorer verb and the editor list in line on load) are built right after.
+            // The window is created while the application starts, before the lines are set up;
+            // the pages (whose settings also bring the Startup shortcut, the Explorer verb and the
+            // editor list in line on load) are built right after.
             Application.Current.Dispatcher.BeginInvoke(new Action(CreatePages));
         }
 

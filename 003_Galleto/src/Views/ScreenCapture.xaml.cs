@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Input;
 using Galleto.ViewModels;
 
@@ -31,6 +32,11 @@ namespace Galleto.Views
         private void Window_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             _viewModel.MouseUpCommand.Execute(null);
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            _viewModel.ViewClosing(e);
         }
     }
 }
