@@ -12,6 +12,7 @@ namespace Galleto.Tests
     /// The Explorer verb that hands an image file to Galleto (InterfaceAddContextMenu). Settings are
     /// changed in memory only: mono cannot save the Rect settings.
     /// </summary>
+    [Collection("Settings")]
     public class ContextCommandManagerTests
     {
         private const string VerbKey = @"Software\Classes\SystemFileAssociations\image\shell\Galleto";

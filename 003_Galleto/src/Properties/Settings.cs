@@ -13,6 +13,14 @@ namespace Galleto.Properties
 
         public static Settings Default => DefaultInstance;
 
+        /// <summary>
+        /// The product API that the cloud client and the usage statistics talk to; the
+        /// configuration file can point it elsewhere.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("https://api.galleto.example/")]
+        public string ApiBaseUrl => (string)this["ApiBaseUrl"];
+
         [UserScopedSetting]
         [DefaultSettingValue("True")]
         public bool UpdateSettings

@@ -21,14 +21,14 @@ namespace Galleto.Utils
     /// </summary>
     public static class ConnectionManager
     {
-        private const string BaseUrl = "https://api.galleto.example/";
-        private const string FtpUrl = "ftp://api.galleto.example/";
         private const string DownloadEndpoint = "api/file/download/";
 
-        private static readonly HttpClient _httpClient = new HttpClient
-        {
-            BaseAddress = new Uri(BaseUrl)
-        };
+        private static readonly HttpClient _httpClient = new HttpClient();
+
+        /// <summary>
+        /// The API's address (Settings.ApiBaseUrl); its host also takes the FTP uploads.
+        /// </summary>
+        private static Uri BaseUri => new Uri(Settings.Default.ApiBaseUrl);
 
         /// <summary>
         /// Reads the user the token belongs to and stores the account (token, id, name, email).
@@ -191,7 +191,7 @@ namespace Galleto.Utils
         /// </summary>
         public static string GetFileLink(string hash)
         {
-            return BaseUrl + "file/" + hash;
+            return new Uri(BaseUri, "file/" + hash).ToString();
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace Galleto.Utils
         /// </summary>
         public static string GetDirectLink(string hash)
         {
-            return BaseUrl + DownloadEndpoint + hash;
+            return new Uri(BaseUri, DownloadEndpoint + hash).ToString();
         }
 
         private static async Task<FtpCredentials> GetFtpCredentials()
@@ -211,7 +211,7 @@ namespace Galleto.Utils
 
         private static async Task FtpUpload(string localPath, string remoteName, NetworkCredential credential)
         {
-            var request = (FtpWebRequest)WebRequest.Create(FtpUrl + remoteName);
+            var request = (FtpWebRequest)WebRequest.Create("ftp://" + BaseUri.Host + "/" + remoteName);
             request.Method = WebRequestMethods.Ftp.UploadFile;
             request.Credentials = credential;
             request.UseBinary = true;
@@ -233,7 +233,7 @@ namespace Galleto.Utils
         /// </summary>
         private static async Task<T> SendAsync<T>(HttpMethod method, string path, object body = null, string token = null)
         {
-            using (var request = new HttpRequestMessage(method, path))
+            using (var request = new HttpRequestMessage(method, new Uri(BaseUri, path)))
             {
                 var authToken = token ?? Account.Default.Token;
 

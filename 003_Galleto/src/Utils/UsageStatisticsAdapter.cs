@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Win32;
+using Galleto.Properties;
 using Newtonsoft.Json;
 
 namespace Galleto.Utils
@@ -13,14 +14,12 @@ namespace Galleto.Utils
     /// </summary>
     public class UsageStatisticsAdapter
     {
-        private const string BaseUrl = "https://api.galleto.example/";
         private const string StatisticsEndpoint = "api/statistics";
 
         private static UsageStatisticsAdapter _instance;
 
         private readonly HttpClient _httpClient = new HttpClient
         {
-            BaseAddress = new Uri(BaseUrl),
             Timeout = TimeSpan.FromSeconds(10)
         };
 
@@ -50,7 +49,7 @@ namespace Galleto.Utils
 
                     using (var content = new StringContent(body, Encoding.UTF8, "application/json"))
                     {
-                        var response = await _httpClient.PostAsync(StatisticsEndpoint, content).ConfigureAwait(false);
+                        var response = await _httpClient.PostAsync(new Uri(new Uri(Settings.Default.ApiBaseUrl), StatisticsEndpoint), content).ConfigureAwait(false);
                         response.Dispose();
                     }
                 }
