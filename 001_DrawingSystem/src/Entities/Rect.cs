@@ -96,14 +96,7 @@ namespace DrawingSystem.Entities
         {
             base.FlipHorizontally();
 
-            DraggableCorner = DraggableCorner switch
-            {
-                RectCorners.TopLeft => RectCorners.TopRight,
-                RectCorners.TopRight => RectCorners.TopLeft,
-                RectCorners.BottomRight => RectCorners.BottomLeft,
-                RectCorners.BottomLeft => RectCorners.BottomRight,
-                _ => DraggableCorner,
-            };
+            DraggableCorner = ResizeShapeHelper.FlipCorner(DraggableCorner, true);
 
             ResizeShapeHelper.CursorForRectangle(ctrl, DraggableCorner);
         }
@@ -112,14 +105,7 @@ namespace DrawingSystem.Entities
         {
             base.FlipVertically();
 
-            DraggableCorner = DraggableCorner switch
-            {
-                RectCorners.TopLeft => RectCorners.BottomLeft,
-                RectCorners.BottomLeft => RectCorners.TopLeft,
-                RectCorners.TopRight => RectCorners.BottomRight,
-                RectCorners.BottomRight => RectCorners.TopRight,
-                _ => DraggableCorner,
-            };
+            DraggableCorner = ResizeShapeHelper.FlipCorner(DraggableCorner, false);
 
             ResizeShapeHelper.CursorForRectangle(ctrl, DraggableCorner);
         }
@@ -155,17 +141,7 @@ namespace DrawingSystem.Entities
             // The offset is divided by zoom so the handles stay the same size on screen.
             var pointOffset = 5 / ctrl.CanvasZoom;
 
-            Canvas.SetLeft(ExtraShapes[0], Left - pointOffset);
-            Canvas.SetTop(ExtraShapes[0], Top - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[1], Right - pointOffset);
-            Canvas.SetTop(ExtraShapes[1], Top - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[2], Right - pointOffset);
-            Canvas.SetTop(ExtraShapes[2], Bottom - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[3], Left - pointOffset);
-            Canvas.SetTop(ExtraShapes[3], Bottom - pointOffset);
+            ResizeShapeHelper.PlaceCornerHandles(ExtraShapes, this, pointOffset);
 
             return result;
         }

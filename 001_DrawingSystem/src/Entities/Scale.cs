@@ -99,14 +99,7 @@ namespace DrawingSystem.Entities
         {
             base.FlipHorizontally();
 
-            DraggableCorner = DraggableCorner switch
-            {
-                RectCorners.TopLeft => RectCorners.TopRight,
-                RectCorners.TopRight => RectCorners.TopLeft,
-                RectCorners.BottomRight => RectCorners.BottomLeft,
-                RectCorners.BottomLeft => RectCorners.BottomRight,
-                _ => DraggableCorner,
-            };
+            DraggableCorner = ResizeShapeHelper.FlipCorner(DraggableCorner, true);
 
             ResizeShapeHelper.CursorForRectangle(ctrl, DraggableCorner);
         }
@@ -115,14 +108,7 @@ namespace DrawingSystem.Entities
         {
             base.FlipVertically();
 
-            DraggableCorner = DraggableCorner switch
-            {
-                RectCorners.TopLeft => RectCorners.BottomLeft,
-                RectCorners.BottomLeft => RectCorners.TopLeft,
-                RectCorners.TopRight => RectCorners.BottomRight,
-                RectCorners.BottomRight => RectCorners.TopRight,
-                _ => DraggableCorner,
-            };
+            DraggableCorner = ResizeShapeHelper.FlipCorner(DraggableCorner, false);
 
             ResizeShapeHelper.CursorForRectangle(ctrl, DraggableCorner);
         }
@@ -156,17 +142,7 @@ namespace DrawingSystem.Entities
 
             var pointOffset = 5 / ctrl.CanvasZoom;
 
-            Canvas.SetLeft(ExtraShapes[0], Left - pointOffset);
-            Canvas.SetTop(ExtraShapes[0], Top - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[1], Right - pointOffset);
-            Canvas.SetTop(ExtraShapes[1], Top - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[2], Right - pointOffset);
-            Canvas.SetTop(ExtraShapes[2], Bottom - pointOffset);
-
-            Canvas.SetLeft(ExtraShapes[3], Left - pointOffset);
-            Canvas.SetTop(ExtraShapes[3], Bottom - pointOffset);
+            ResizeShapeHelper.PlaceCornerHandles(ExtraShapes, this, pointOffset);
 
             panel.SetCoordinates(result, ctrl.ParentSize);
 

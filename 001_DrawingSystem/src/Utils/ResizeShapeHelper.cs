@@ -1,7 +1,10 @@
 using DrawingSystem.Entities;
 using System;
+using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Shapes;
 
 namespace DrawingSystem.Utils
 {
@@ -398,6 +401,41 @@ namespace DrawingSystem.Utils
                 shape.Left -= deltaX;
                 shape.Right += deltaX;
             }
+        }
+
+        /// <summary>
+        /// The corner that takes the grabbed one's place when the shape flips across its vertical
+        /// axis (horizontally) or its horizontal axis.
+        /// </summary>
+        public static RectCorners FlipCorner(RectCorners corner, bool horizontally)
+        {
+            return corner switch
+            {
+                RectCorners.TopLeft => horizontally ? RectCorners.TopRight : RectCorners.BottomLeft,
+                RectCorners.TopRight => horizontally ? RectCorners.TopLeft : RectCorners.BottomRight,
+                RectCorners.BottomRight => horizontally ? RectCorners.BottomLeft : RectCorners.TopRight,
+                RectCorners.BottomLeft => horizontally ? RectCorners.BottomRight : RectCorners.TopLeft,
+                _ => corner,
+            };
+        }
+
+        /// <summary>
+        /// Centres the four corner handles, in RectCorners order, on the shape's corners; offset is
+        /// half a handle.
+        /// </summary>
+        public static void PlaceCornerHandles(IList<Shape> handles, IFourCorners shape, double offset)
+        {
+            Canvas.SetLeft(handles[0], shape.Left - offset);
+            Canvas.SetTop(handles[0], shape.Top - offset);
+
+            Canvas.SetLeft(handles[1], shape.Right - offset);
+            Canvas.SetTop(handles[1], shape.Top - offset);
+
+            Canvas.SetLeft(handles[2], shape.Right - offset);
+            Canvas.SetTop(handles[2], shape.Bottom - offset);
+
+            Canvas.SetLeft(handles[3], shape.Left - offset);
+            Canvas.SetTop(handles[3], shape.Bottom - offset);
         }
     }
 }
