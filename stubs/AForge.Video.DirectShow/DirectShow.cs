@@ -70,7 +70,7 @@ namespace AForge.Video.DirectShow
         /// </summary>
         public event NewFrameEventHandler NewFrame;
 
-        public bool IsRunning { get; private set; }
+        private bool IsRunning { get; set; }
 
         public void Start()
         {

@@ -36,9 +36,9 @@ namespace WK.Libraries.HotkeyListenerNS
             }
         }
 
-        public Keys KeyCode { get; }
+        internal Keys KeyCode { get; }
 
-        public Keys Modifiers { get; }
+        internal Keys Modifiers { get; }
 
         public override string ToString()
         {
