@@ -22,11 +22,13 @@ namespace DrawingSystem.Element
         public EmbeddedText(IDrawingController ctrl, Point pos, ITextContainer container)
             : this(ctrl, pos, container, string.Empty, 0)
         {
+            FirstEdit = true;
         }
 
         /// <summary>
         /// A restored arrow hands over its saved stroke settings, which may differ from the
-        /// controller's current ones.
+        /// controller's current ones. A restored caption is not a first edit, so Escape only
+        /// clears the selection.
         /// </summary>
         public EmbeddedText(IDrawingController ctrl, Point pos, ITextContainer container, string text, int angle)
             : base(ctrl, pos, text, angle)
@@ -41,6 +43,7 @@ namespace DrawingSystem.Element
                 // Rebuilds the caret and the white outline for the new font size.
                 RecalculateCoordinates(0, 0, 1, 1);
             }
+            FirstEdit = false;
         }
 
         /// <summary>

@@ -86,8 +86,10 @@ namespace DrawingSystem.Entities
             var width = (int)size.Width;
             var height = (int)size.Height;
 
-            // Blurr image from the kept pixels
-            if (width > 0 && height > 0 && Source != null)
+            // Blurr image from the kept pixels, only while they have the drawing area's size: on a
+            // resize the size-changed handler redraws once it has fetched the new pixels.
+            if (width > 0 && height > 0 && Source != null
+                && Source.PixelWidth == (int)ctrl.AreaSize.Width && Source.PixelHeight == (int)ctrl.AreaSize.Height)
             {
                 // Size is truncated to whole pixels; a 10.7 wide area crops 10 pixels.
                 var x = (int)Math.Max(Left, 0);

@@ -16,11 +16,14 @@ namespace DrawingSystem.Entities
     {
         public BitmapSource Source { get; private set; }
 
+        public override int StrokeThickness => ctrl.StrokeThickness;
+        public override Brush StrokeBrush => ctrl.StrokeBrush;
+        public override bool ShadowEnabled => ctrl.ShadowEnabled;
         public override bool IsBackground => true;
 
         /// <summary>
-        /// The picture comes later through SetSource. The transparent stroke gives the serializer
-        /// a solid brush and draws nothing.
+        /// The picture comes later through SetSource. The transparent stroke draws nothing; the
+        /// stroke settings reported are the controller's, so selecting the picture keeps the tool's.
         /// </summary>
         public FloatingImage(IDrawingController ctrl, Point pos) : base(ctrl, pos)
         {

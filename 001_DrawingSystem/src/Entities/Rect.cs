@@ -68,18 +68,6 @@ namespace DrawingSystem.Entities
         }
 
         /// <summary>
-        /// A highlight is filled with its stroke colour, so a new colour fills it too.
-        /// </summary>
-        public override void SetStrokeBrush(System.Windows.Media.Brush brush)
-        {
-            base.SetStrokeBrush(brush);
-            if (HighlightMode)
-            {
-                MainShape.Fill = brush;
-            }
-        }
-
-        /// <summary>
         /// Only the two edges of the grabbed corner move; the opposite corner stays fixed.
         /// </summary>
         protected override void DoResize(double deltaX, double deltaY)
