@@ -182,7 +182,8 @@ namespace Galleto
 
         protected override void OnExit(ExitEventArgs e)
         {
-            UsageStatisticsAdapter.GetInstance().SendMessage(AppAction.APP_CLOSED);
+            // The process ends right after: the report gets a short while to reach the server.
+            UsageStatisticsAdapter.GetInstance().SendMessage(AppAction.APP_CLOSED).Wait(TimeSpan.FromSeconds(2));
             Dispose();
             base.OnExit(e);
         }

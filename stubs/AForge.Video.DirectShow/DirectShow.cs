@@ -70,16 +70,15 @@ namespace AForge.Video.DirectShow
         /// </summary>
         public event NewFrameEventHandler NewFrame;
 
-        private bool IsRunning { get; set; }
-
+        /// <summary>
+        /// Starts the device; with no device here, nothing runs.
+        /// </summary>
         public void Start()
         {
-            IsRunning = true;
         }
 
         public void SignalToStop()
         {
-            IsRunning = false;
         }
     }
 }

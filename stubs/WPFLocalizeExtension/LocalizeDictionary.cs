@@ -12,6 +12,7 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
+using System.Windows.Data;
 
 namespace WPFLocalizeExtension.Engine
 {
@@ -54,8 +55,15 @@ namespace WPFLocalizeExtension.Engine
                 }
 
                 OnPropertyChanged();
+                OnPropertyChanged(Binding.IndexerName);
             }
         }
+
+        /// <summary>
+        /// The value under the key in the interface culture; the views bind to it through
+        /// LocExtension.
+        /// </summary>
+        public object this[string key] => GetLocalizedObject(key, null, null);
 
         /// <summary>
         /// Returns the resource stored under the key for the culture (the interface culture when

@@ -143,20 +143,12 @@ namespace Galleto.Core
         }
 
         /// <summary>
-        /// Flips the dropzone: the interface settings flip InterfaceDropzoneShow, which shows or
-        /// hides it; when no interface settings listen yet, the setting is flipped here.
+        /// Flips the dropzone: the interface settings page, built at start, flips
+        /// InterfaceDropzoneShow, which shows or hides it.
         /// </summary>
         public void ToggleDropzone()
         {
-            var shown = Settings.Default.InterfaceDropzoneShow;
-
             _toggleDropzoneSubject.OnNext(true);
-
-            if (Settings.Default.InterfaceDropzoneShow != shown) return;
-
-            Settings.Default.InterfaceDropzoneShow = !shown;
-            Settings.Default.Save();
-            ScreenshotLine.Instance.DropzoneStateChange(!shown);
         }
 
         public void CancelCurrentAction()
@@ -177,10 +169,11 @@ namespace Galleto.Core
         /// <summary>
         /// Uploads the image to the cloud, into the folder of folderHash when one is given (the
         /// editor's folder menu), then acts per the General settings. Not signed in: asks to sign in.
+        /// True when the file was uploaded.
         /// </summary>
-        public async Task UploadImageByFilePath(string filePath, string folderHash = "")
+        public async Task<bool> UploadImageByFilePath(string filePath, string folderHash = "")
         {
-            await UploadFileByFilePath(filePath, folderHash, false,
+            return await UploadFileByFilePath(filePath, folderHash, false,
                 path => Task.Run(() => CreateImageThumbnail(path)), true).ConfigureAwait(false);
         }
 
@@ -194,7 +187,7 @@ namespace Galleto.Core
             _ = UploadFileByFilePath(filePath, string.Empty, true, CreateVideoThumbnail, fromEditor);
         }
 
-        private async Task UploadFileByFilePath(string filePath, string folderHash, bool isVideo,
+        private async Task<bool> UploadFileByFilePath(string filePath, string folderHash, bool isVideo,
             Func<string, Task<byte[]>> createThumbnail, bool countAsScreenUpload)
         {
             // A user id of zero counts as not signed in, as in ScreenshotLine.OpenImageForUpload.
@@ -202,7 +195,7 @@ namespace Galleto.Core
             {
                 OpenSettngs("Account");
                 Notifications.Instance.SetNotification(Localization.Localization.AlertPleaseCheckAuthorizationData);
-                return;
+                return false;
             }
 
             UploadStateStart();
@@ -251,12 +244,15 @@ namespace Galleto.Core
                 {
                     UsageStatisticsAdapter.GetInstance().SendMessage(AppAction.APP_SCREEN_UPLOADED);
                 }
+
+                return true;
             }
             catch (Exception e)
             {
                 Console.WriteLine("Upload failed: " + e.Message);
                 Notifications.Instance.SetNotification(Localization.Localization.CloudUploadError,
                     System.Windows.Forms.ToolTipIcon.Error);
+                return false;
             }
             finally
             {

@@ -3,6 +3,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Interop;
 using DrawingSystem.Entities;
 using Galleto.Models.Settings;
@@ -167,7 +168,8 @@ namespace Galleto.Core
         }
 
         /// <summary>
-        /// Starts recording the open frame.
+        /// Starts recording the open frame. The sidebar's commands are re-queried, since a global
+        /// hotkey is no input that makes WPF do so.
         /// </summary>
         public void Record()
         {
@@ -175,6 +177,7 @@ namespace Galleto.Core
 
             _recordStateSubject.OnNext(true);
             StartRecordTimer();
+            CommandManager.InvalidateRequerySuggested();
         }
 
         /// <summary>
@@ -191,6 +194,7 @@ namespace Galleto.Core
             if (!RecordState) return;
 
             _pauseStateSubject.OnNext(!PauseState);
+            CommandManager.InvalidateRequerySuggested();
         }
 
         public void ToggleCamera()

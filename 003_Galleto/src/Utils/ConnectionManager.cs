@@ -129,14 +129,22 @@ namespace Galleto.Utils
 
         /// <summary>
         /// Name of the uploaded file that a download link points at; shortName is the part of the
-        /// link after "api/file/download".
+        /// link after "api/file/download". Null when it cannot be read.
         /// </summary>
         public static async Task<string> GetFileName(string shortName)
         {
-            var response = await SendAsync<FileCreatedResponse>(HttpMethod.Get,
-                "api/file/info/" + shortName.TrimStart('/')).ConfigureAwait(false);
+            try
+            {
+                var response = await SendAsync<FileCreatedResponse>(HttpMethod.Get,
+                    "api/file/info/" + shortName.TrimStart('/')).ConfigureAwait(false);
 
-            return response?.Data?.File?.Name;
+                return response?.Data?.File?.Name;
+            }
+            catch (Exception e) when (IsConnectionError(e))
+            {
+                Console.WriteLine("File name not read: " + e.Message);
+                return null;
+            }
         }
 
         /// <summary>
@@ -177,13 +185,21 @@ namespace Galleto.Utils
         }
 
         /// <summary>
-        /// Short link of an uploaded file, or null when the server gives none.
+        /// Short link of an uploaded file, or null when the server gives none or cannot be reached.
         /// </summary>
         public static async Task<string> GetShortLink(string hash)
         {
-            var response = await SendAsync<ShortLinkResponse>(HttpMethod.Get, "api/file/short-link/" + hash).ConfigureAwait(false);
+            try
+            {
+                var response = await SendAsync<ShortLinkResponse>(HttpMethod.Get, "api/file/short-link/" + hash).ConfigureAwait(false);
 
-            return response != null && response.Success ? response.Data?.ShortUrl?.Url : null;
+                return response != null && response.Success ? response.Data?.ShortUrl?.Url : null;
+            }
+            catch (Exception e) when (IsConnectionError(e))
+            {
+                Console.WriteLine("Short link not read: " + e.Message);
+                return null;
+            }
         }
 
         /// <summary>

@@ -33,11 +33,12 @@ namespace Galleto.Utils
             _instance ??= new UsageStatisticsAdapter();
 
         /// <summary>
-        /// Sends the action without waiting for it; failures are ignored.
+        /// Sends the action in the background; failures are ignored. The task ends when the
+        /// report is sent or has failed, for a caller that must not leave before.
         /// </summary>
-        public void SendMessage(AppAction action)
+        public Task SendMessage(AppAction action)
         {
-            _ = Task.Run(async () =>
+            return Task.Run(async () =>
             {
                 try
                 {

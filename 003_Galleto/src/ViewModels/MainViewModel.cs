@@ -21,7 +21,7 @@ namespace Galleto.ViewModels
         /// One settings window instance is created here and shared by the main line and the video
         /// line.
         /// </summary>
-        private readonly SettingsWindow _settingsWindow;
+        private readonly SettingsWindow _settingsWindow = new();
 
         public MainViewModel()
         {
@@ -57,8 +57,6 @@ namespace Galleto.ViewModels
             ExternalEditorsCheck();
             Console.WriteLine("| External editor check performed");
 
-            // Built after the culture is set: its title and page buttons are read at construction.
-            _settingsWindow = new();
             MainLine.Instance.SetSettingWindowInstance(_settingsWindow);
             Console.WriteLine("| Settings window passed to the main line singleton successfuly");
 

@@ -33,8 +33,6 @@ namespace Galleto.ViewModels
         /// </summary>
         private const int CaptureMargin = 20;
 
-        private static ScreenCaptureViewModel _current;
-
         private readonly ScreenCapture _view;
         private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
         private RelayCommand _mouseDownCommand;
@@ -53,10 +51,6 @@ namespace Galleto.ViewModels
         public ScreenCaptureViewModel(ScreenCapture view)
         {
             _view = view;
-
-            // Each ResetSnapper builds a new capture window; the one before must stop reacting.
-            _current?.CloseView();
-            _current = this;
 
             Elements = new ScreenCaptureElements
             {

@@ -286,16 +286,14 @@ namespace Galleto.ViewModels
 
         /// <summary>
         /// Uploads through a temporary file; an empty folder hash uploads outside any folder. Not
-        /// signed in, MainLine asks to sign in and the editor stays open.
+        /// signed in, or when the upload fails, MainLine tells so and the editor stays open.
         /// </summary>
         private async Task UploadImage(string folderHash)
         {
             var filePath = GetResult().SaveToTemp();
             if (string.IsNullOrEmpty(filePath)) return;
 
-            await MainLine.Instance.UploadImageByFilePath(filePath, folderHash);
-
-            if (Account.Default.UserId != 0)
+            if (await MainLine.Instance.UploadImageByFilePath(filePath, folderHash))
             {
                 CloseAfterUploadOrSaving();
             }
