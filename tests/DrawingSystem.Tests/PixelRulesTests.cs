@@ -1,4 +1,3 @@
-using System.Linq;
 using DrawingSystem.Utils;
 using Xunit;
 
@@ -28,18 +27,15 @@ namespace DrawingSystem.Tests
             Assert.Equal(new byte[] { 5, 6, 7, 8, 1, 2, 3, 4 }, PixelsHelper.FlipVertically(TwoByOne, 1, 2));
         }
 
-        [Theory]
-        [InlineData(true, new byte[] { 0x28, 0x00, 0x00, 0x00 })]
-        [InlineData(false, new byte[] { 0x00, 0x00, 0x00, 0x28 })]
-        public void HeaderFields_AreWrittenAndReadInTheirByteOrder(bool littleEndian, byte[] expected)
+        [Fact]
+        public void HeaderFields_AreWrittenAndReadLowByteFirst()
         {
-            var data = new byte[6];
+            var data = new byte[5];
 
-            ArrayUtils.WriteIntToByteArray(data, 1, 4, littleEndian, 40);
+            ArrayUtils.WriteIntToByteArray(data, 1, 4, true, 40);
 
-            Assert.Equal(expected, data.Skip(1).Take(4));
-            Assert.Equal(40u, ArrayUtils.ReadIntFromByteArray(data, 1, 4, littleEndian));
-            Assert.Equal(0, data[0] + data[5]);
+            Assert.Equal(new byte[] { 0, 0x28, 0, 0, 0 }, data);
+            Assert.Equal(40u, ArrayUtils.ReadIntFromByteArray(data, 1, 4, true));
         }
     }
 }

@@ -1,15 +1,18 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Galleto.Models;
 using Galleto.Properties;
 using Galleto.Utils;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Galleto.Tests
 {
     /// <summary>
-    /// Sign-in and cloud folders through the API client, against ApiServer (Settings.ApiBaseUrl
-    /// points the client at it).
+    /// Sign-in, cloud folders and uploads through the API client, against ApiServer
+    /// (Settings.ApiBaseUrl points the client at it) and, for the uploads, FtpServer on its host.
     /// </summary>
     [Collection("Settings")]
     public class ConnectionManagerTests : IDisposable
@@ -72,7 +75,7 @@ namespace Galleto.Tests
         }
 
         [Fact]
-        public async Task Folders_WhenTheServerRefusesOrIsGone_AreNullAndNotCreated()
+        public async Task FoldersAndLinks_WhenTheServerRefusesOrIsGone_AreNullAndNotCreated()
         {
             _server.Reply("POST /api/folders", "{\"success\":false}");
 
@@ -82,6 +85,35 @@ namespace Galleto.Tests
 
             Assert.Null(await ConnectionManager.GetFolderList());
             Assert.False(await ConnectionManager.CreateFolder("Trips"));
+            Assert.Null(await ConnectionManager.GetShortLink("f1"));
+            Assert.Null(await ConnectionManager.GetFileName("/f1"));
+        }
+
+        [Fact]
+        public async Task Upload_SendsTheFileAndThumbnailByFtp_AndRegistersThemInTheFolder()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var filePath = Path.Combine(folder, "shot.png");
+            var thumbPath = Path.Combine(folder, "thumb.png");
+            File.WriteAllBytes(filePath, new byte[] { 137, 80, 78, 71, 0, 255, 13, 10 });
+            File.WriteAllBytes(thumbPath, new byte[] { 137, 80, 78, 71, 26, 10 });
+            _server.Reply("GET /api/ftp/credentials", "{\"data\":{\"login\":\"uploader\",\"password\":\"secret\"}}");
+            _server.Reply("POST /api/file/ftp", "{\"data\":{\"file\":{\"hash\":\"f1\",\"name\":\"shot\"}}}");
+
+            using var ftp = new FtpServer("uploader", "secret");
+            var file = await ConnectionManager.UploadFile(new UploadTaskRecord
+            {
+                FilePath = filePath,
+                ThumbPath = thumbPath,
+                DestFolder = "h1"
+            });
+
+            _server.Requests.Take();
+            var registration = JObject.Parse(_server.Requests.Take().Body);
+            Assert.Equal(File.ReadAllBytes(filePath), ftp.Files[(string)registration["file_name"]]);
+            Assert.Equal(File.ReadAllBytes(thumbPath), ftp.Files[(string)registration["thumb_name"]]);
+            Assert.Equal(("png", "h1"), ((string)registration["file_extension"], (string)registration["folder"]));
+            Assert.Equal("f1", file.Hash);
         }
     }
 }
