@@ -242,7 +242,7 @@ namespace Galleto.Core
 
                 if (countAsScreenUpload)
                 {
-                    UsageStatisticsAdapter.GetInstance().SendMessage(AppAction.APP_SCREEN_UPLOADED);
+                    _ = UsageStatisticsAdapter.GetInstance().SendMessage(AppAction.APP_SCREEN_UPLOADED);
                 }
 
                 return true;
