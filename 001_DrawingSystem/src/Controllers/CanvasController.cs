@@ -240,11 +240,11 @@ namespace DrawingSystem.Controllers
         private void ReplaceTransform(Transform? oldTransform, Transform newTransform)
         {
             // Does nothing unless RenderTransform is still the TransformGroup set in the
-            // constructor.
+            // constructor. The zoom goes first, so the sub-pixel translation is not scaled.
             if (canvas.RenderTransform is TransformGroup group)
             {
                 group.Children.Remove(oldTransform);
-                group.Children.Add(newTransform);
+                group.Children.Insert(newTransform is ScaleTransform ? 0 : group.Children.Count, newTransform);
             }
         }
 

@@ -123,10 +123,6 @@ namespace DrawingSystem.Controllers
 			entitiesCtrl.EntityRemoved += EntityRemoved;
 			stateCtrl.StateChanged += StateChanged;
 
-			// EntityRemoved is subscribed a second time here, so each removal calls the handler
-			// twice.
-			entitiesCtrl.EntityRemoved += EntityRemoved;
-
 			canvas.SizeChanged += AfterSizeChanged;
 		}
 

@@ -15,13 +15,13 @@ namespace DrawingSystem.Controls
         }
 
         /// <summary>
-        /// The aspect ratio is taken from the first size only; later sizes keep it until the
-        /// checkbox is re-enabled. A zero height on that first call gives Infinity or NaN.
+        /// The aspect ratio is taken from the first size with both sides positive; later sizes
+        /// keep it until the checkbox is re-enabled.
         /// </summary>
         public override void SetSelectionSize(Size size)
         {
             base.SetSelectionSize(size);
-            if (!isInitialized)
+            if (!isInitialized && SelectionWidth > 0 && SelectionHeight > 0)
             {
                 aspectRatio = ((double)SelectionWidth / SelectionHeight);
                 isInitialized = true;

@@ -118,9 +118,9 @@ namespace DrawingSystem.Controls
 
         protected void OnPropertyChanged(string propertyName)
         {
-            // This also runs for CheckboxText and FieldWidth, and twice for a ratio-locked edit.
-            // Each later call returns early because the entity already has that size.
-            if (!changedOutside)
+            // Only a size edit moves the area; a ratio-locked edit comes here twice, and the later
+            // call returns early because the entity already has that size.
+            if (!changedOutside && (propertyName == nameof(SelectionWidth) || propertyName == nameof(SelectionHeight)))
             {
                 OnSelectionSizeChanged(new Size(SelectionWidth, SelectionHeight));
             }

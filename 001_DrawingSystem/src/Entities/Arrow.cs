@@ -88,11 +88,10 @@ namespace DrawingSystem.Entities
             {
                 (c, p) = (p, c);
             }
-            // With equal endpoints the distance is 0 and cos and sin become NaN, so the geometry
-            // is undefined.
+            // With equal endpoints the distance is 0; any angle then leaves every point at c.
             var distance = System.Math.Sqrt(System.Math.Pow(p.X - c.X, 2) + System.Math.Pow(p.Y - c.Y, 2));
-            var cosAngle = (p.X - c.X) / distance;
-            var sinAngle = (p.Y - c.Y) / distance;
+            var cosAngle = distance == 0 ? 0 : (p.X - c.X) / distance;
+            var sinAngle = distance == 0 ? 1 : (p.Y - c.Y) / distance;
             // The head half-width caps at 8 and its length at 16, then scales with thickness
             // relative to 6. For example, distance 50 and thickness 6 give a half-width of 5 and a
             // length of 10.

@@ -189,9 +189,8 @@ namespace DrawingSystem.Entities
         {
             if (MainShape != null)
             {
-                // The thickness is divided by the zoom and truncated to a whole number, so 3 at
-                // zoom 2 gives 1.
-                MainShape.StrokeThickness = (int) (thickness / ctrl.CurrentZoom);
+                // The thickness is divided by the zoom, so 3 at zoom 2 gives 1.5.
+                MainShape.StrokeThickness = thickness / ctrl.CurrentZoom;
             }
         }
 

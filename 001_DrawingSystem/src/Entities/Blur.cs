@@ -67,6 +67,12 @@ namespace DrawingSystem.Entities
         /// </summary>
         private void AfterCanvasSizeChanged()
         {
+            // A blur taken off the canvas, deleted or replaced on undo and redo, stops listening.
+            if (MainShape.Parent == null)
+            {
+                ctrl.CanvasSizeChanged -= AfterCanvasSizeChanged;
+                return;
+            }
             MainShape.Visibility = Visibility.Hidden;
             Source = ctrl.GetBitmapData();
             MainShape.Visibility = Visibility.Visible;
@@ -120,6 +126,7 @@ namespace DrawingSystem.Entities
         public override void Commit()
         {
             base.Commit();
+            ctrl.CanvasSizeChanged -= AfterCanvasSizeChanged;
             ctrl.CanvasSizeChanged += AfterCanvasSizeChanged;
         }
 

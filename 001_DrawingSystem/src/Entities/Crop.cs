@@ -50,8 +50,6 @@ namespace DrawingSystem.Entities
             };
             CreateExtraShapes(NUM_POINTS);
 
-            // The panel is made while the frame is still empty: its setters run the size check,
-            // which would otherwise move the frame.
             panel = new CropPanel(ctrl, this) { FieldWidth = FIELD_WIDTH };
             panel.SelectionSizeChanged += () => SetCoordinates();
             panel.ApplyChanges += Apply;

@@ -119,7 +119,7 @@ namespace DrawingSystem.Entities
             FontInfo fi = GetFontInfo();
 
             double prev_size = 0;
-            for (int i = 0; i < line.Length; i++)
+            for (int i = 0; i <= line.Length; i++)
             {
                 Size size = TextSizeCalculator.CalculateTextSize(line.Substring(0, i), fi);
                 if (size.Width >= posX)

@@ -39,8 +39,6 @@ namespace DrawingSystem.Entities
             };
             CreateExtraShapes(NUM_POINTS);
 
-            // The panel is made while the preview is still empty: its setters run the size check,
-            // which would otherwise move the preview.
             panel = new ScalePanel(ctrl, this) { FieldWidth = FIELD_WIDTH };
             panel.SelectionSizeChanged += () => SetCoordinates();
             panel.ApplyChanges += Apply;

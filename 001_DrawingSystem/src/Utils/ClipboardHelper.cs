@@ -189,9 +189,15 @@ namespace DrawingSystem.Utils
                         return null;
                 }
 
-                pixelData = PixelsHelper.FlipVertically(pixelData, width, height);
+                // Whole rows of stride bytes are flipped, so 24-bit rows keep their padding.
+                pixelData = PixelsHelper.FlipVertically(pixelData, stride / 4, height);
+                // The fourth byte of an uncompressed 32-bit pixel is unused, so the pixel is made
+                // opaque, as from the bitmap format.
+                if (bitsPerPixel == 32 && compression == 0)
+                    pixelData = PixelsHelper.SetFullAlpha(pixelData, 4);
 
-                return BitmapSource.Create(width, height, 96, 96, System.Windows.Media.PixelFormats.Bgra32, BitmapPalettes.WebPalette, pixelData, stride);
+                var format = bitsPerPixel == 24 ? System.Windows.Media.PixelFormats.Bgr24 : System.Windows.Media.PixelFormats.Bgra32;
+                return BitmapSource.Create(width, height, 96, 96, format, BitmapPalettes.WebPalette, pixelData, stride);
             }
             catch
             {

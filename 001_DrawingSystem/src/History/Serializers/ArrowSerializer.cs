@@ -13,9 +13,13 @@ namespace DrawingSystem.History.Serializers
         }
 
         /// <summary>
-        /// InverseArrow feeds the hash, but CompareParameters is inherited and compares only Start
-        /// and End.
+        /// The direction of the arrow takes part in the comparison and in the hash.
         /// </summary>
+        protected override bool CompareParameters(BaseEntitySerializer other)
+        {
+            return base.CompareParameters(other) && other is ArrowSerializer e && InverseArrow == e.InverseArrow;
+        }
+
         protected override int ExtendHashCode(int hashcode)
         {
             hashcode = base.ExtendHashCode(hashcode);

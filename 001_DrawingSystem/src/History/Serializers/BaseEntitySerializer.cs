@@ -42,9 +42,9 @@ namespace DrawingSystem.History.Serializers
                 return false;
             }
             // Brushes are compared by Color and Opacity, not by reference, so separately created
-            // brushes with equal values match.
-            if (StrokeBrush.Color != other.StrokeBrush.Color ||
-                StrokeBrush.Opacity != other.StrokeBrush.Opacity)
+            // brushes with equal values match; an unset brush matches only another unset one.
+            if (StrokeBrush?.Color != other.StrokeBrush?.Color ||
+                StrokeBrush?.Opacity != other.StrokeBrush?.Opacity)
             {
                 return false;
             }
@@ -67,7 +67,8 @@ namespace DrawingSystem.History.Serializers
         }
         public override int GetHashCode()
         {
-            int hash = StrokeBrush.GetHashCode();
+            // The brush is hashed by its colour, as it is compared.
+            int hash = StrokeBrush?.Color.GetHashCode() ?? 0;
             hash ^= StrokeThickness.GetHashCode();
             hash ^= ShadowEnabled.GetHashCode();
             return ExtendHashCode(hash);

@@ -3,6 +3,9 @@ using System.Windows.Media;
 
 namespace DrawingSystem.History.Serializers
 {
+    /// <summary>
+    /// Equality and the hash come from the base alone, so FillBrush takes part in neither.
+    /// </summary>
     public class FourPointsEntitySerializer : MultiPointsEntitySerializer
     {
         public Brush FillBrush { get; private set; }
@@ -11,17 +14,6 @@ namespace DrawingSystem.History.Serializers
             : base(entity)
         {
             FillBrush = entity.FillBrush;
-        }
-
-        /// <summary>
-        /// Hashes the fill brush by its own hash. Equality comes from the base comparison alone, so
-        /// FillBrush does not take part in it.
-        /// </summary>
-        protected override int ExtendHashCode(int hashcode)
-        {
-            hashcode = base.ExtendHashCode(hashcode);
-            hashcode ^= FillBrush.GetHashCode();
-            return hashcode;
         }
     }
 }
