@@ -99,7 +99,8 @@ namespace Galleto.Core
             set 
             { 
                 // The result of TrySetHotKey is not checked. The value is saved and the
-                // notification is raised even when registration returned false.
+                // notification is raised even when registration returned false; the getter then
+                // shows "---".
                 TrySetHotKey(ref _callCropper, _hkl, value);
                 Properties.Hotkeys.Default.CropArea = value;
                 Properties.Hotkeys.Default.Save();
@@ -319,10 +320,10 @@ namespace Galleto.Core
             try
             {
                 listener.Remove(hotkey);
-                // An empty or whitespace value only unregisters. The field keeps the old Hotkey
-                // object, so the getter still shows its text.
+                // An empty or whitespace value only unregisters, and the getter shows "---".
                 if (string.IsNullOrWhiteSpace(value))
                 {
+                    hotkey = null;
                     return false;
                 }
 
@@ -335,16 +336,17 @@ namespace Galleto.Core
             catch (Exception e)
             {
                 // Removes whichever object hotkey refers to after the failure, so a half-added
-                // combination does not stay registered.
+                // combination does not stay registered, and the getter shows "---".
                 listener.Remove(hotkey);
+                hotkey = null;
                 Console.WriteLine(e);
                 return false;
             }
         }
 
         /// <summary>
-        /// Registers the fifteen persisted hotkeys. _cancelAction is left out because
-        /// OperationIsPending controls it.
+        /// Registers the fifteen persisted hotkeys and tells listeners that all of them may have
+        /// changed. _cancelAction is left out because OperationIsPending controls it.
         /// </summary>
         private void SetHotkeysState()
         {
@@ -363,6 +365,7 @@ namespace Galleto.Core
             TrySetHotKey(ref _arrowOnVideo, _hkl, Properties.Hotkeys.Default.ArrowOnVideo);
             TrySetHotKey(ref _rectOnVideo, _hkl, Properties.Hotkeys.Default.RectOnVideo);
             TrySetHotKey(ref _penOnVideo, _hkl, Properties.Hotkeys.Default.PenOnVideo);
+            OnPropertyChanged(string.Empty);
         }
         /// <summary>
         /// Each check is independent rather than else-if. Every field that compares equal to the

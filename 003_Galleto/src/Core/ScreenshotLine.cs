@@ -146,9 +146,8 @@ namespace Galleto.Core
         public void OpenFromClipboard()
         {
             var clipboardImage = Clipboard.GetImage();
-            // Timestamp uses a 12-hour clock without AM/PM, so morning and evening captures can
-            // share a name.
-            var filename = DateTime.Now.ToString("ddMMyyyy-hhmmss");
+            // Timestamp on a 24-hour clock, so morning and evening captures get different names.
+            var filename = DateTime.Now.ToString("ddMMyyyy-HHmmss");
 
             var screenShotTransition = new ScreenshotTransition()
             {
@@ -330,11 +329,11 @@ namespace Galleto.Core
 
             if (openFileDialog.ShowDialog() != true) return;
 
-            // Extension matching is case-sensitive, so ".MP4" goes to the image upload path.
+            // Extension matching ignores case, so ".MP4" is a video too.
             if (
-                System.IO.Path.GetExtension(openFileDialog.FileName) == ".mp4" ||
-                System.IO.Path.GetExtension(openFileDialog.FileName) == ".mov" ||
-                System.IO.Path.GetExtension(openFileDialog.FileName) == ".webm")
+                System.IO.Path.GetExtension(openFileDialog.FileName).ToLowerInvariant() == ".mp4" ||
+                System.IO.Path.GetExtension(openFileDialog.FileName).ToLowerInvariant() == ".mov" ||
+                System.IO.Path.GetExtension(openFileDialog.FileName).ToLowerInvariant() == ".webm")
             {
                 MainLine.Instance.UploadVideoByFilePath(openFileDialog.FileName, false);
             }

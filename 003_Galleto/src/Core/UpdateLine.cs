@@ -89,7 +89,8 @@ namespace Galleto.Core
 
         private Version GetStoredFileVersion()
         {
-            var result = new Version(1, 0, 0);
+            // Null, the default the callers test for, while no readable installer is stored.
+            Version result = null;
 
             try
             {

@@ -94,7 +94,7 @@ namespace Galleto.ExtensionsMethods
                 }
             }
 
-            return fullPath;
+            return fullPath + selectedExtension;
         }
 
         public static string SaveToTemp(this ScreenshotTransition source, string ext = "")
@@ -157,9 +157,12 @@ namespace Galleto.ExtensionsMethods
             }
         }
 
-        public static void Save(this BitmapSource source, string path, string fileName)
+        /// <summary>
+        /// Returns the path written, or an empty string when nothing was.
+        /// </summary>
+        public static string Save(this BitmapSource source, string path, string fileName)
         {
-            if (source == null) return;
+            if (source == null) return string.Empty;
 
             source?.Freeze();
 
@@ -167,7 +170,7 @@ namespace Galleto.ExtensionsMethods
 
             GetCurrentExtensionsAndEncoder(out _, out var selectedExtension, out var bitmapEncoder);
 
-            if (!Directory.Exists(path)) return;
+            if (!Directory.Exists(path)) return string.Empty;
 
             if (saveFileName.EndsWith(".png") || saveFileName.EndsWith(".jpg") || saveFileName.EndsWith(".jpeg"))
             {
@@ -181,6 +184,7 @@ namespace Galleto.ExtensionsMethods
             var fullPath = Path.Combine(path, saveFileName) + selectedExtension;
             using var stream = File.Create(fullPath);
             bitmapEncoder.Save(stream);
+            return fullPath;
         }
 
         public static async void FireAndForgetSafeAsync(this Task task, Action<Exception>? handleErrorAction = null)
@@ -204,9 +208,8 @@ namespace Galleto.ExtensionsMethods
                     : ".jpg";
             }
 
-            source.Save(path, fileName + ext);
-
-            OpenFileInExternalEditor(path + fileName + ext);
+            // The editor opens the file that Save wrote.
+            OpenFileInExternalEditor(source.Save(path, fileName + ext));
         }
 
         public static void OpenInExternalEditor(this BitmapSource source, string fullFileName)

@@ -22,6 +22,9 @@ namespace Galleto.ExtensionsMethods
             source?.Freeze();
 
             WindowManagement.GetDpi(System.Windows.Forms.Screen.PrimaryScreen, WindowManagement.DpiType.Effective, out var dpix, out var dpiy);
+            // The pixels are copied as Bgra32, as they are labelled below.
+            if (source.Format != PixelFormats.Bgra32)
+                source = new FormatConvertedBitmap(source, PixelFormats.Bgra32, null, 0);
             var width = source.PixelWidth;
             var height = source.PixelHeight;
             var stride = width * 4;
@@ -81,7 +84,9 @@ namespace Galleto.ExtensionsMethods
         public static BitmapSource ToBitmapSource(this System.Drawing.Bitmap bitmap)
         {
             using var bmpDisposable = bitmap;
-            var bitmapdata = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, bitmap.PixelFormat);
+            // The pixels are read as 32-bit ARGB whatever the bitmap's format, which is the layout
+            // of Bgra32.
+            var bitmapdata = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             {
                 var source = BitmapSource.Create(bitmapdata.Width,
                     bitmapdata.Height,
@@ -105,6 +110,8 @@ namespace Galleto.ExtensionsMethods
         public static System.Drawing.Bitmap BitmapSourceToBitmap(this BitmapSource srs)
         {
             srs?.Freeze();
+            if (srs.Format != PixelFormats.Bgra32)
+                srs = new FormatConvertedBitmap(srs, PixelFormats.Bgra32, null, 0);
 
             var width = srs.PixelWidth;
             var height = srs.PixelHeight;
@@ -115,7 +122,7 @@ namespace Galleto.ExtensionsMethods
             {
                 ptr = Marshal.AllocHGlobal(height * stride);
                 srs.CopyPixels(new Int32Rect(0, 0, width, height), ptr, height * stride, stride);
-                using var btm = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format1bppIndexed, ptr);
+                using var btm = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppArgb, ptr);
                 return new System.Drawing.Bitmap(btm);
             }
             finally
@@ -137,7 +144,9 @@ namespace Galleto.ExtensionsMethods
                 var enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                bitmap = new System.Drawing.Bitmap(outStream);
+                // A copy, since a bitmap read from a stream needs that stream as long as it lives.
+                using (var streamBitmap = new System.Drawing.Bitmap(outStream))
+                    bitmap = new System.Drawing.Bitmap(streamBitmap);
             }
             return bitmap;
         }

@@ -162,11 +162,16 @@ public class VideoSettings : BaseInpc
     public ObservableCollection<KeyValuePair<string, string>> WebcamDevices { get; private set; }
 
     /// <summary>
-    /// Rescans devices and rereads the store, then notifies the scalar and selection properties.
+    /// Rescans devices and rereads the store, then notifies the device lists and the scalar and
+    /// selection properties.
     /// </summary>
     public void VideoSettingsUpdate()
     {
         VideoSettingsInit();
+
+        OnPropertyChanged(nameof(AudioInputDevices));
+        OnPropertyChanged(nameof(AudioOutputDevices));
+        OnPropertyChanged(nameof(WebcamDevices));
 
         OnPropertyChanged(nameof(Fps));
         OnPropertyChanged(nameof(VideoQuality));
