@@ -93,7 +93,7 @@ namespace PostInstall.Tests
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Galleto.sln"))) dir = dir.Parent;
             if (dir == null) throw new FileNotFoundException("Galleto.sln not found above " + AppContext.BaseDirectory);
-            return Path.Combine(dir.FullName, "002_PostInstall", "bin", configuration, "net48", "PostInstall.exe");
+            return Path.Combine(dir.FullName, "PostInstall", "bin", configuration, "net48", "PostInstall.exe");
         }
     }
 }
