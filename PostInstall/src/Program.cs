@@ -21,8 +21,7 @@ namespace PostInstall
                 }
                 catch (FormatException)
                 {
-                    var guid = Guid.NewGuid();
-                    key?.SetValue("MachineGuid", guid.ToString());
+                    key?.SetValue("MachineGuid", Guid.NewGuid().ToString());
                 }
             }
         }
