@@ -246,7 +246,7 @@ namespace DrawingSystem
 
         void BeforeActivate();
 
-        void BeforeDisactivate();
+        void BeforeDeactivate();
 
         void ResetMouseMode();
 

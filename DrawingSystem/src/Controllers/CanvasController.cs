@@ -158,18 +158,18 @@ namespace DrawingSystem.Controllers
         /// </summary>
         public void AddShapesToBottom(IEnumerable<UIElement> shapes)
         {
-            int dx = 0;
+            int index = 0;
             foreach (var child in canvas.Children)
             {
                 if (child is not Rectangle rect || rect.Fill == null)
                 {
                     break;
                 }
-                dx++;
+                index++;
             }
             foreach (UIElement shape in shapes)
             {
-                AddShape(shape, dx);
+                AddShape(shape, index);
             }
         }
 

@@ -692,10 +692,10 @@ namespace DrawingSystem.Controllers
 			double ratioX = viewportSize.Width / AreaSize.Width;
 			double ratioY = viewportSize.Height / AreaSize.Height;
 
-			var zoomLevel = System.Math.Min(ratioX, ratioY);
-			if (zoomLevel < 1.0)
+			var zoom = System.Math.Min(ratioX, ratioY);
+			if (zoom < 1.0)
 			{
-				canvasCtrl.ApplyZoomLevel(zoomLevel);
+				canvasCtrl.ApplyZoomLevel(zoom);
 				RecalculateCoordinates();
 			}
 			else

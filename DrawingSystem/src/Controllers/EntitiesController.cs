@@ -212,14 +212,14 @@ namespace DrawingSystem.Controllers
         }
 
         /// <summary>
-        /// BeforeDisactivate runs while ActiveEntity is still set, and the extra shapes are
+        /// BeforeDeactivate runs while ActiveEntity is still set, and the extra shapes are
         /// collected before it is cleared so the caller can remove them.
         /// </summary>
         public IEnumerable<UIElement> ClearSelection()
         {
             if (ActiveEntity != null)
             {
-                ActiveEntity.BeforeDisactivate();
+                ActiveEntity.BeforeDeactivate();
                 var shapes = ActiveEntity.GetAllExtraShapes();
                 ActiveEntity = null;
                 return shapes;

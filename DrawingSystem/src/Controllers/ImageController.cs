@@ -18,7 +18,7 @@ namespace DrawingSystem.Controllers
     internal class ImageController
     {
         private readonly DpiConverter dpiConverter = new DpiConverter();
-        private readonly ICanvasContainer canvasCtnr;
+        private readonly ICanvasContainer canvasContainer;
 
         private Size originalSize;
         private double ScaleX = 1, ScaleY = 1;
@@ -27,7 +27,7 @@ namespace DrawingSystem.Controllers
 
         public ImageController(ICanvasContainer container)
         {
-            canvasCtnr = container;
+            canvasContainer = container;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace DrawingSystem.Controllers
                 {
                     ImageSource = dpiCorrectedSource
                 };
-                canvasCtnr.SetBackground(bg);
+                canvasContainer.SetBackground(bg);
                 return originalSize;
             }
             return null;
@@ -84,8 +84,8 @@ namespace DrawingSystem.Controllers
             );
 
             var normalized = NormalizeRect(rect, areaSize);
-            canvasCtnr.TransformBackground(normalized, ScaleX, ScaleY, currentAngle);
-            canvasCtnr.SetSize(rect.Width, rect.Height, keepAR);
+            canvasContainer.TransformBackground(normalized, ScaleX, ScaleY, currentAngle);
+            canvasContainer.SetSize(rect.Width, rect.Height, keepAR);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace DrawingSystem.Controllers
         /// </summary>
         public void Scale(double width, double height, out double stretchX, out double stretchY, bool keepAR = false)
         {
-            var areaSize = canvasCtnr.AreaSize;
+            var areaSize = canvasContainer.AreaSize;
             stretchX = width / areaSize.Width;
             stretchY = height / areaSize.Height;
             ScaleX *= stretchX;
@@ -156,7 +156,7 @@ namespace DrawingSystem.Controllers
 
             // The area's width and height swap for the new orientation; the returned centre uses
             // the old size to match where entities were placed before rotating.
-            var oldSize = canvasCtnr.AreaSize;
+            var oldSize = canvasContainer.AreaSize;
             var newSize = new Size(oldSize.Height, oldSize.Width);
             LoadCroppedImage(CurrentRect, newSize);
             return new Point(oldSize.Width / 2, oldSize.Height / 2); // rotate around center point
@@ -171,7 +171,7 @@ namespace DrawingSystem.Controllers
             {
                 currentAngle -= 360;
             }
-            var oldSize = canvasCtnr.AreaSize;
+            var oldSize = canvasContainer.AreaSize;
             var newSize = new Size(oldSize.Height, oldSize.Width);
             LoadCroppedImage(CurrentRect, newSize);
             return new Point(oldSize.Width / 2, oldSize.Height / 2); // rotate around center point
@@ -185,18 +185,16 @@ namespace DrawingSystem.Controllers
         {
             var bmpWidth = Math.Abs(currentAngle) % 180 == 0 ? originalSize.Width * ScaleX : originalSize.Height * ScaleY;
             var x = rect.Y;
-            var y = bmpWidth - canvasCtnr.AreaSize.Width - rect.X;
-            var newRect = new Rect(x, y, rect.Height, rect.Width);
-            return newRect;
+            var y = bmpWidth - canvasContainer.AreaSize.Width - rect.X;
+            return new Rect(x, y, rect.Height, rect.Width);
         }
 
         private Rect RotateRectRight(Rect rect)
         {
             var bmpHeight = Math.Abs(currentAngle) % 180 == 0 ? originalSize.Height * ScaleY : originalSize.Width * ScaleX;
-            var x = bmpHeight - canvasCtnr.AreaSize.Height - rect.Y;
+            var x = bmpHeight - canvasContainer.AreaSize.Height - rect.Y;
             var y = rect.X;
-            var newRect = new Rect(x, y, rect.Height, rect.Width);
-            return newRect;
+            return new Rect(x, y, rect.Height, rect.Width);
         }
 
         /// <summary>
@@ -235,7 +233,7 @@ namespace DrawingSystem.Controllers
 
         public GlobalState GetState()
         {
-            var state = new GlobalState
+            return new GlobalState
             {
                 CurrentRect = CurrentRect,
                 CropRect = CropRect,
@@ -243,7 +241,6 @@ namespace DrawingSystem.Controllers
                 ScaleY = ScaleY,
                 CurrentAngle = currentAngle
             };
-            return state;
         }
 
         public void LoadState(GlobalState state)

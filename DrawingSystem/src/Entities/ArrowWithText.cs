@@ -102,10 +102,10 @@ namespace DrawingSystem.Entities
             txt.BeforeActivate();
         }
 
-        public override void BeforeDisactivate()
+        public override void BeforeDeactivate()
         {
-            base.BeforeDisactivate();
-            txt.BeforeDisactivate();
+            base.BeforeDeactivate();
+            txt.BeforeDeactivate();
         }
 
         public override IEnumerable<UIElement> GetMainShapes()

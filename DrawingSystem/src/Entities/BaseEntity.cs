@@ -52,7 +52,7 @@ namespace DrawingSystem.Entities
         protected Point LastPos;
 
         /// <summary>
-        /// This flag is set only in BeforeActivate and BeforeDisactivate. OnMouseDown reads it to
+        /// This flag is set only in BeforeActivate and BeforeDeactivate. OnMouseDown reads it to
         /// decide whether to ask the controller to activate the shape.
         /// </summary>
         protected volatile bool IsActivated;
@@ -382,7 +382,7 @@ namespace DrawingSystem.Entities
             IsActivated = true;
         }
 
-        public virtual void BeforeDisactivate()
+        public virtual void BeforeDeactivate()
         {
             IsActivated = false;
             FirstEdit = false;

@@ -303,9 +303,9 @@ namespace DrawingSystem.Entities
             ExtraShapes[0].Visibility = Visibility.Hidden;
         }
 
-        public override void BeforeDisactivate()
+        public override void BeforeDeactivate()
         {
-            base.BeforeDisactivate();
+            base.BeforeDeactivate();
             // Leaving edit mode also ends the blink loop, which polls IsEditMode.
             IsEditMode = false;
             ctrl.FinishDraft();

@@ -137,9 +137,9 @@ namespace DrawingSystem.Entities
             SetCoordinates();
         }
 
-        public override void BeforeDisactivate()
+        public override void BeforeDeactivate()
         {
-            base.BeforeDisactivate();
+            base.BeforeDeactivate();
             border.Hide();
             SetCoordinates();
         }

@@ -13,9 +13,8 @@ namespace DrawingSystem.Utils
         {
             // Reads a non-public static property through reflection; the value is taken once, when
             // the type is first used.
-            var dpi = typeof(SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
-            var value = (int)dpi.GetValue(null, null);
-            return value;
+            var dpiProperty = typeof(SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
+            return (int)dpiProperty.GetValue(null, null);
         }
 
         public BitmapSource Convert(BitmapSource source)

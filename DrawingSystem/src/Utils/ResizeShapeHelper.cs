@@ -391,9 +391,9 @@ namespace DrawingSystem.Utils
             double height = shape.Bottom - shape.Top;
             if (width > height)
             {
-                var deltaX = (width - height) / 2;
-                shape.Top -= deltaX;
-                shape.Bottom += deltaX;
+                var deltaY = (width - height) / 2;
+                shape.Top -= deltaY;
+                shape.Bottom += deltaY;
             }
             else
             {

@@ -51,9 +51,9 @@ namespace DrawingSystem.Utils
             double x = topLeft.X;
             double y = topLeft.Y;
             // bottomRight is a corner position, not a size, so the spans below are differences,
-            // e.g. x=100 and width=300 give a 200-wide top band.
-            double width = bottomRight.X;
-            double height = bottomRight.Y;
+            // e.g. x=100 and right=300 give a 200-wide top band.
+            double right = bottomRight.X;
+            double bottom = bottomRight.Y;
 
             Canvas.SetLeft(leftShadow, 0);
             Canvas.SetTop(leftShadow, 0);
@@ -64,18 +64,18 @@ namespace DrawingSystem.Utils
             // shades already cover the full height.
             Canvas.SetLeft(topShadow, x);
             Canvas.SetTop(topShadow, 0);
-            topShadow.Width = System.Math.Max(width - x, 0);
+            topShadow.Width = System.Math.Max(right - x, 0);
             topShadow.Height = System.Math.Max(y, 0);
 
-            Canvas.SetLeft(rightShadow, width);
+            Canvas.SetLeft(rightShadow, right);
             Canvas.SetTop(rightShadow, 0);
-            rightShadow.Width = System.Math.Max(areaSize.Width - width, 0);
+            rightShadow.Width = System.Math.Max(areaSize.Width - right, 0);
             rightShadow.Height = System.Math.Max(areaSize.Height, 0);
 
             Canvas.SetLeft(bottomShadow, x);
-            Canvas.SetTop(bottomShadow, height);
-            bottomShadow.Width = System.Math.Max(width - x, 0);
-            bottomShadow.Height = System.Math.Max(areaSize.Height - height, 0);
+            Canvas.SetTop(bottomShadow, bottom);
+            bottomShadow.Width = System.Math.Max(right - x, 0);
+            bottomShadow.Height = System.Math.Max(areaSize.Height - bottom, 0);
         }
     }
 }

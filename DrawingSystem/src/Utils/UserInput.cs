@@ -60,8 +60,7 @@ namespace DrawingSystem.Utils
             }
             if (ch != null)
             {
-                var result = new string((char)ch, 1);
-                return result;
+                return new string((char)ch, 1);
             }
             else
             {
