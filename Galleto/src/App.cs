@@ -75,7 +75,7 @@ namespace Galleto
             {
                 var user = await ConnectionManager.TrySaveUserCreds(token);
                 MainLine.Instance.UpdateUser(user);
-                MainLine.Instance.OpenSettngs("Account");
+                MainLine.Instance.OpenSettings("Account");
                 if (!Settings.Default.InterfaceHideNotificationAboutSuccessfulAction)
                     Notifications.Instance.SetNotification(Localization.Localization.AuthUserPartAlert + " " + user?.Name + " " + Localization.Localization.AuthAuthorizedPartAlert,
                         ToolTipIcon.None);

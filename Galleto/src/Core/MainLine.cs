@@ -91,7 +91,7 @@ namespace Galleto.Core
         /// <summary>
         /// Shows the settings window on the given page (null = first page); safe from any thread.
         /// </summary>
-        public void OpenSettngs(string page)
+        public void OpenSettings(string page)
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -193,7 +193,7 @@ namespace Galleto.Core
             // A user id of zero counts as not signed in, as in ScreenshotLine.OpenImageForUpload.
             if (Account.Default.UserId == 0)
             {
-                OpenSettngs("Account");
+                OpenSettings("Account");
                 Notifications.Instance.SetNotification(Localization.Localization.AlertPleaseCheckAuthorizationData);
                 return false;
             }

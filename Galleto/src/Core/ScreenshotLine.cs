@@ -49,7 +49,7 @@ namespace Galleto.Core
         public IObservable<ScreenSnapAction> ScreenSnapObservable =>
             _screenSnapSubject.AsObservable();
 
-        public IObservable<ScreenshotEditorViewModel> RecievingEditorObservable =>
+        public IObservable<ScreenshotEditorViewModel> ReceivingEditorObservable =>
             _screenEditorSubject.AsObservable();
 
         public IObservable<bool> OperationIsPending => 
@@ -313,7 +313,7 @@ namespace Galleto.Core
             // the file dialog.
             if (Account.Default.UserId == 0)
             {
-                MainLine.Instance.OpenSettngs("Account");
+                MainLine.Instance.OpenSettings("Account");
                 Notifications.Instance.SetNotification(Localization.Localization.AlertPleaseCheckAuthorizationData);
                 return;
             }

@@ -122,7 +122,7 @@ namespace Galleto.Models
                                      null, LocalizeDictionary.Instance.Culture).ToString(),
                     Command = new RelayCommand(param =>
                     {
-                        MainLine.Instance.OpenSettngs("Account");
+                        MainLine.Instance.OpenSettings("Account");
                     },
                         _ => false),
                     MinWidth = 200,
@@ -142,7 +142,7 @@ namespace Galleto.Models
                                 LocalizeDictionary.Instance.Culture).ToString(),
                         Command = new RelayCommand(param =>
                         {
-                            MainLine.Instance.OpenSettngs("Account");
+                            MainLine.Instance.OpenSettings("Account");
                         }),
                         MinWidth = 200,
                         Focusable = false
@@ -184,8 +184,7 @@ namespace Galleto.Models
         /// </summary>
         private static void ToggleCreateFolder(object param)
         {
-            CreateFolder createFolderWindow = new CreateFolder();
-            createFolderWindow.ShowDialog();
+            new CreateFolder().ShowDialog();
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Native;
 using Galleto.Core;
+using Galleto.Models.Settings;
 using Galleto.Properties;
 using Galleto.ViewModels.ScreenCaptureComponents;
 
@@ -152,18 +153,18 @@ namespace Galleto.Models
             {
                 // These hold the far edge (y+h and x+w) before w and h shrink; e.g. x=100, w=200,
                 // h=150 gives w=150 and x=300-150=150 when dragging left.
-                double right = y + h;
-                double bottom = x + w;
+                double bottom = y + h;
+                double right = x + w;
                 w = h = Math.Min(w, h);
 
                 if (endX < _startPoint.X)
                 {
-                    x = bottom - w;
+                    x = right - w;
                 }
 
                 if (endY < _startPoint.Y)
                 {
-                    y = right - h;
+                    y = bottom - h;
                 }
             }
 
@@ -177,9 +178,9 @@ namespace Galleto.Models
             Canvas.SetRight(tempRect, x + tempRect.Width);
             Canvas.SetBottom(tempRect, y + tempRect.Height);
 
-            // Setting 0 dims everything outside the selection with four fades; any other value
-            // shows only a blue outline and no fades.
-            if (Properties.Settings.Default.InterfaceCaptureArea == 0)
+            // The Default capture area dims everything outside the selection with four fades; any other
+            // value shows only a blue outline and no fades.
+            if ((CaptureArea)Properties.Settings.Default.InterfaceCaptureArea == CaptureArea.Default)
             {
                 if (LeftFade.Visibility != Visibility.Visible)
                 {
@@ -221,7 +222,7 @@ namespace Galleto.Models
                 ((Rectangle)tempRect).Stroke = new SolidColorBrush(Colors.DodgerBlue);
             }
 
-            if (Properties.Settings.Default.InterfaceCaptureArea != 0)
+            if ((CaptureArea)Properties.Settings.Default.InterfaceCaptureArea != CaptureArea.Default)
             {
                 return;
             }
@@ -341,9 +342,9 @@ namespace Galleto.Models
             isWindow = true;
 
             var hWnd = new System.IntPtr();
-            WindowManagement.Rect win = new WindowManagement.Rect();
+            WindowManagement.Rect windowRect = new WindowManagement.Rect();
             // Brings the window under the mouse to the front so it is not covered when captured.
-            if (WindowManagement.GetWindowRectUnderMouse(ref win, ref hWnd))
+            if (WindowManagement.GetWindowRectUnderMouse(ref windowRect, ref hWnd))
             {
                 WindowManagement.SetForegroundWindow(hWnd);
             }
@@ -357,22 +358,22 @@ namespace Galleto.Models
         /// </summary>
         public void DrawWindowBorders(out string currentWindowTitle)
         {
-            WindowManagement.Rect win = new WindowManagement.Rect();
+            WindowManagement.Rect windowRect = new WindowManagement.Rect();
             string windowName = "Screenshot";
             System.IntPtr hWnd = default;
-            WindowManagement.GetWindowRectUnderMouse(ref win, ref hWnd);
-            if (WindowManagement.WindowRects.Any(x => x.Equals(win)))
+            WindowManagement.GetWindowRectUnderMouse(ref windowRect, ref hWnd);
+            if (WindowManagement.WindowRects.Any(x => x.Equals(windowRect)))
             {
-                windowName = WindowManagement.WindowTitles[WindowManagement.WindowRects.IndexOf(win)];
+                windowName = WindowManagement.WindowTitles[WindowManagement.WindowRects.IndexOf(windowRect)];
             }
             currentWindowTitle = windowName;
 
             // Skips re-layout while the mouse stays over the same window; the title is still
             // reported each call.
-            if (_cachedWindowRect.Equals(win))
+            if (_cachedWindowRect.Equals(windowRect))
                 return;
 
-            _cachedWindowRect = win;
+            _cachedWindowRect = windowRect;
 
             var windowBack = WindowBack;
             if (windowBack == null)
@@ -383,16 +384,16 @@ namespace Galleto.Models
             ((Rectangle)windowBack).Stroke = Properties.Settings.Default.InterfaceHighlightByHover ? Brushes.BlueViolet : new SolidColorBrush(Color.FromArgb(1, 1, 255, 255));
             // Window bounds arrive in screen coordinates and are converted to view coordinates
             // before placing the highlight.
-            var windowPoint1 = View.PointFromScreen(new Point(win.left, win.top));
-            var windowPoint2 = View.PointFromScreen(new Point(win.right, win.bottom));
+            var topLeft = View.PointFromScreen(new Point(windowRect.left, windowRect.top));
+            var bottomRight = View.PointFromScreen(new Point(windowRect.right, windowRect.bottom));
 
 
-            Canvas.SetLeft(windowBack, windowPoint1.X);
-            Canvas.SetRight(windowBack, windowPoint2.X);
-            Canvas.SetBottom(windowBack, windowPoint2.Y);
-            Canvas.SetTop(windowBack, windowPoint1.Y);
-            windowBack.Width = windowPoint2.X - windowPoint1.X;
-            windowBack.Height = windowPoint2.Y - windowPoint1.Y;
+            Canvas.SetLeft(windowBack, topLeft.X);
+            Canvas.SetRight(windowBack, bottomRight.X);
+            Canvas.SetBottom(windowBack, bottomRight.Y);
+            Canvas.SetTop(windowBack, topLeft.Y);
+            windowBack.Width = bottomRight.X - topLeft.X;
+            windowBack.Height = bottomRight.Y - topLeft.Y;
         }
 
         public void RemoveWindowBorders()

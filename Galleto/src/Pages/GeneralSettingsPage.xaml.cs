@@ -5,7 +5,7 @@ namespace Galleto.Pages
 {
     public partial class GeneralSettingsPage
     {
-        public GeneralSettingsPage(SettingsPageArgs a)
+        public GeneralSettingsPage(SettingsPageArgs args)
         {
             InitializeComponent();
             // The page holds no state of its own; its XAML binds entirely to this view model.

@@ -16,7 +16,7 @@ namespace Galleto.Pages
         /// The argument is not read; the view model gets this page through IHotkeysView to reach
         /// the hotkey controls.
         /// </summary>
-        public HotkeysSettingsPage(SettingsPageArgs a)
+        public HotkeysSettingsPage(SettingsPageArgs args)
         {
             InitializeComponent();
             // InitializeComponent must run first: the properties below return the XAML fields,

@@ -15,7 +15,7 @@ namespace Galleto.Pages
 {
     public partial class InterfaceSettingsPage
     {
-        public InterfaceSettingsPage(SettingsPageArgs a)
+        public InterfaceSettingsPage(SettingsPageArgs args)
         {
             InitializeComponent();
             // The page holds no state of its own; its XAML binds entirely to this view model.

@@ -13,7 +13,7 @@ namespace Galleto.Pages
 {
     public partial class VideoSettingsPage
     {
-        public VideoSettingsPage(SettingsPageArgs a)
+        public VideoSettingsPage(SettingsPageArgs args)
         {
             InitializeComponent();
             // The page holds no state of its own; its XAML binds entirely to this view model.

@@ -42,7 +42,7 @@ namespace Galleto.ViewModels
         {
             // Any settings property change recomputes the title, not only changes to
             // InterfaceDropzoneShow, so unrelated saves also raise a change notification here.
-            Settings.Default.PropertyChanged += (a, b) =>
+            Settings.Default.PropertyChanged += (sender, e) =>
             {
                 DropzoneToggleTitle = Settings.Default.InterfaceDropzoneShow ? Localization.Localization.HideDropzone : Localization.Localization.ShowDropzone;
             };
@@ -115,7 +115,7 @@ namespace Galleto.ViewModels
 
         private void OpenSettings(object param)
         {
-            MainLine.Instance.OpenSettngs(null);
+            MainLine.Instance.OpenSettings(null);
         }
 
         private void MakeFullScreenshot(object param)

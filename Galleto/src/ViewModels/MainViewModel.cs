@@ -77,8 +77,7 @@ namespace Galleto.ViewModels
 
             ScreenshotLine.Instance.ScreenshotDone.Subscribe(screenshotTransition =>
             {
-                ScreenshotEditor screenshotEditor = new(screenshotTransition);
-                screenshotEditor.Show();
+                new ScreenshotEditor(screenshotTransition).Show();
             });
 
             // The update check runs in the background so startup does not wait on it. The inner

@@ -1,4 +1,5 @@
 using Galleto.Core;
+using Galleto.Models.Settings;
 using Galleto.Models.Interfaces.Base;
 using System;
 using System.Reactive.Concurrency;
@@ -14,7 +15,7 @@ namespace Galleto.ViewModels
         private Style _cameraButtonStyle, _pauseButtonStyle;
         private string _recordTimerState;
         private double _buttonsOpacity = 0.3;
-        private double _drawindButtonsOpacity = 0.3;
+        private double _drawingButtonsOpacity = 0.3;
 
         public RecordControlViewModel(IView view)
         {
@@ -30,7 +31,7 @@ namespace Galleto.ViewModels
             {
                 double opacity = (state) ? 1 : 0.3;
                 ButtonsOpacity = opacity;
-                DrawindButtonsOpacity = opacity;
+                DrawingButtonsOpacity = opacity;
             });
 
             VideoLine.Instance.RecordModeStateObservable.Subscribe(recordState =>
@@ -38,8 +39,8 @@ namespace Galleto.ViewModels
                 // Show and Hide touch the window, so they are marshalled to the UI dispatcher.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    // Sidebar type 2 keeps the panel hidden whatever the record mode state is.
-                    if (Properties.Settings.Default.VideoSideBarType == 2)
+                    // The Hidden sidebar type keeps the panel hidden whatever the record mode state is.
+                    if ((SidebarType)Properties.Settings.Default.VideoSideBarType == SidebarType.Hidden)
                     {
                         _view.Hide();
                     }
@@ -65,7 +66,7 @@ namespace Galleto.ViewModels
                     // visibility is not switched here.
                     if (!VideoLine.Instance.RecordModeState) return;
 
-                    if (sidebarMode == 2)
+                    if ((SidebarType)sidebarMode == SidebarType.Hidden)
                         _view.Hide();
                     else
                         _view.Show();
@@ -92,9 +93,9 @@ namespace Galleto.ViewModels
                     // Drawing buttons stay dimmed while paused or not recording, which matches the
                     // SetDrawingToolCommand CanExecute condition.
                     if (pauseState | !VideoLine.Instance.RecordState)
-                        DrawindButtonsOpacity = 0.3;
+                        DrawingButtonsOpacity = 0.3;
                     else
-                        DrawindButtonsOpacity = 1;
+                        DrawingButtonsOpacity = 1;
                 });
 
             VideoLine.Instance.RecordTimeObservable
@@ -144,10 +145,10 @@ namespace Galleto.ViewModels
             set => SetProperty(ref _buttonsOpacity, value);
         }
 
-        public double DrawindButtonsOpacity
+        public double DrawingButtonsOpacity
         {
-            get => _drawindButtonsOpacity;
-            set => SetProperty(ref _drawindButtonsOpacity, value);
+            get => _drawingButtonsOpacity;
+            set => SetProperty(ref _drawingButtonsOpacity, value);
         }
 
         #endregion

@@ -70,7 +70,7 @@ namespace Galleto.ViewModels
 
             // The editor is published just before the snap it waits for, on the same thread, so
             // it is kept at once; a null editor clears it.
-            _subscriptions.Add(ScreenshotLine.Instance.RecievingEditorObservable
+            _subscriptions.Add(ScreenshotLine.Instance.ReceivingEditorObservable
                 .Subscribe(editor => _editor = editor));
 
             _subscriptions.Add(ScreenshotLine.Instance.ScreenSnapObservable

@@ -29,7 +29,7 @@ namespace Galleto.ViewModels {
         private readonly VideoLine _videoLine;
         private readonly VideoRecorder _recorder;
         private readonly IVideoCaptureView _view;
-        private IntPtr _handler;
+        private IntPtr _windowHandle;
 
         private Visibility _windowSizeVisibility;
 
@@ -53,8 +53,7 @@ namespace Galleto.ViewModels {
                 // the capture window closes. As a background thread, it does not keep the process
                 // alive on exit.
                 var newWindowThread = new Thread(() => {
-                    var videoEditorWindow = new VideoEditor(path, false);
-                    videoEditorWindow.Show();
+                    new VideoEditor(path, false).Show();
                     Dispatcher.Run();
                 });
                 newWindowThread.SetApartmentState(ApartmentState.STA);
@@ -76,9 +75,9 @@ namespace Galleto.ViewModels {
                 // Scales the WPF size in device-independent units by the ratio of the primary
                 // screen's pixel working area to its WPF work area, so the label shows physical
                 // pixels. At 150% scaling a 400-unit-wide window reads as 600.
-                var x = (int)(win.Width * System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / SystemParameters.WorkArea.Width);
-                var y =(int)(win.Height * System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height / SystemParameters.WorkArea.Height);
-                return $"{x} x {y}";
+                var pixelWidth = (int)(win.Width * System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / SystemParameters.WorkArea.Width);
+                var pixelHeight =(int)(win.Height * System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height / SystemParameters.WorkArea.Height);
+                return $"{pixelWidth} x {pixelHeight}";
             }
         }
 
@@ -136,15 +135,15 @@ namespace Galleto.ViewModels {
                win.Hide();
                // Click-through is turned off before the next show, so the frame can be moved and
                // resized.
-               WindowManagement.MakeNonClickThrough(_handler);
+               WindowManagement.MakeNonClickThrough(_windowHandle);
                }
                else {
                win.Show();
                // The handle is taken again on every show, because the click-through calls need the
                // current window handle.
-               _handler = new WindowInteropHelper(win).Handle;
+               _windowHandle = new WindowInteropHelper(win).Handle;
                if (Settings.Default.VideoCaptureFullScreen)
-               WindowManagement.MakeClickThrough(_handler);
+               WindowManagement.MakeClickThrough(_windowHandle);
                }
                }));
                }
@@ -176,13 +175,13 @@ namespace Galleto.ViewModels {
                _ = Application.Current.Dispatcher.BeginInvoke(new Action(() => {
                win.BorderBrush = new SolidColorBrush(Colors.Red);
                if (fullScreenState) {
-               WindowManagement.MakeClickThrough(_handler);
+               WindowManagement.MakeClickThrough(_windowHandle);
                WindowSizeVisibility = Visibility.Hidden;
                win.WindowState = WindowState.Maximized;
                win.BorderThickness = new Thickness(8);
                }
                else {
-               WindowManagement.MakeNonClickThrough(_handler);
+               WindowManagement.MakeNonClickThrough(_windowHandle);
                WindowSizeVisibility = Visibility.Visible;
                win.WindowState = WindowState.Normal;
                win.BorderThickness = new Thickness(2);
@@ -212,8 +211,8 @@ namespace Galleto.ViewModels {
         /// </summary>
         private void StartRecordVideo() {
             try {
-                var currentScreen = System.Windows.Forms.Screen.FromHandle(_handler);
-                var rect = GetWindowRect(_handler);
+                var currentScreen = System.Windows.Forms.Screen.FromHandle(_windowHandle);
+                var rect = GetWindowRect(_windowHandle);
                 // A maximized window is recorded with FullScreenMode, so the region size and
                 // offset are only set for a normal window.
                 if (_view.WindowState != WindowState.Maximized) {
@@ -238,7 +237,7 @@ namespace Galleto.ViewModels {
                 _recorder.AudioOutputDeviceGuid = Settings.Default.VideoAudioOutput;
                 _recorder.IsAudioInputDeviceEnabled = Settings.Default.VideoMicState;
                 _recorder.DeviceName = currentScreen.DeviceName;
-                _recorder.WindowHandler = _handler;
+                _recorder.WindowHandler = _windowHandle;
                 // The recorder is configured completely before Record is called. The window is
                 // then locked and made click-through so clicks go to the recorded applications.
                 _recorder.Record();
@@ -252,7 +251,7 @@ namespace Galleto.ViewModels {
                 }
 
                 PrepareEmptyBitmap();
-                WindowManagement.MakeClickThrough(_handler);
+                WindowManagement.MakeClickThrough(_windowHandle);
                 WindowSizeVisibility = Visibility.Collapsed;
             }
             catch (Exception e) {
@@ -267,11 +266,11 @@ namespace Galleto.ViewModels {
         /// <summary>
         /// Method for getting current capture window
         /// </summary>
-        /// <param name="windowHandler"> Current capture window </param>
+        /// <param name="windowHandle"> Current capture window </param>
         /// <returns> Capture window rectangle </returns>
-        private static System.Drawing.Rectangle GetWindowRect(IntPtr windowHandler) {
-            var rect = WindowManagement.GetWindowRectangle(windowHandler);
-            var currentScreen = System.Windows.Forms.Screen.FromHandle(windowHandler);
+        private static System.Drawing.Rectangle GetWindowRect(IntPtr windowHandle) {
+            var rect = WindowManagement.GetWindowRectangle(windowHandle);
+            var currentScreen = System.Windows.Forms.Screen.FromHandle(windowHandle);
             // A window on a monitor to the left of the primary has a negative Left. Adding the
             // working-area width maps it to an offset on its own screen.
             if (rect.Left < 0) {
@@ -317,10 +316,10 @@ namespace Galleto.ViewModels {
             byte[] pixels = new byte[height * stride];
             // Every pixel is 0, and with a one-entry palette that index maps to Transparent. The
             // loaded image is therefore fully transparent at the size of the video.
-            var myPalette = new BitmapPalette(new List<System.Windows.Media.Color>{ Colors.Transparent });
+            var palette = new BitmapPalette(new List<System.Windows.Media.Color>{ Colors.Transparent });
 
             _drawingController.ClearAll();
-            _drawingController.LoadImage(BitmapSource.Create(width, height, 96, 96, PixelFormats.Indexed1, myPalette, pixels, stride));
+            _drawingController.LoadImage(BitmapSource.Create(width, height, 96, 96, PixelFormats.Indexed1, palette, pixels, stride));
 
             // The drawing surfaces are made twice the window size, so strokes are not clipped if
             // the window grows, for example when maximized.
@@ -345,7 +344,7 @@ namespace Galleto.ViewModels {
             _view.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(1, 0xFF, 0xFF, 1));
             _view.ResizeMode = ResizeMode.CanResize;
 
-            WindowManagement.MakeNonClickThrough(_handler);
+            WindowManagement.MakeNonClickThrough(_windowHandle);
 
             win.BorderBrush = new SolidColorBrush(Colors.Red);
             DrawingMode = false;
@@ -371,7 +370,7 @@ namespace Galleto.ViewModels {
 
             // Drawing needs mouse input, so click-through is turned off while a tool is active.
             // PutOffDrawingTool turns it back on.
-            WindowManagement.MakeNonClickThrough(_handler);
+            WindowManagement.MakeNonClickThrough(_windowHandle);
 
             if (win.WindowState != WindowState.Maximized)
                 WindowSizeVisibility = Visibility.Hidden;
@@ -387,7 +386,7 @@ namespace Galleto.ViewModels {
 
             if (!(_view is Window win)) return;
 
-            WindowManagement.MakeClickThrough(_handler);
+            WindowManagement.MakeClickThrough(_windowHandle);
             win.Cursor = Cursors.SizeAll;
             DrawingMode = false;
         }
@@ -413,8 +412,8 @@ namespace Galleto.ViewModels {
             // These are the window's right and bottom edges in physical pixels, compared below
             // with the screen bounds, which are in pixels. The overflow is divided by the scale to
             // convert it back into WPF units.
-            double actualWidth = scaleX * (_view.Left + _view.Width);
-            double actualHeight = scaleY * (_view.Top + _view.Height);
+            double rightEdge = scaleX * (_view.Left + _view.Width);
+            double bottomEdge = scaleY * (_view.Top + _view.Height);
 
             // The left and top edges are compared without DPI scaling, unlike the right and bottom
             // edges.
@@ -424,12 +423,12 @@ namespace Galleto.ViewModels {
             if (currentScreen.Bounds.Top > _view.Top)
                 _view.Top = currentScreen.Bounds.Top;
 
-            if (currentScreen.Bounds.Right < actualWidth) {
-                var deltaX = (actualWidth - currentScreen.Bounds.Right) / scaleX;
+            if (currentScreen.Bounds.Right < rightEdge) {
+                var deltaX = (rightEdge - currentScreen.Bounds.Right) / scaleX;
                 _view.Left -= deltaX;
             }
-            if (currentScreen.Bounds.Bottom < actualHeight) {
-                var deltaY = (actualHeight - currentScreen.Bounds.Bottom) / scaleY;
+            if (currentScreen.Bounds.Bottom < bottomEdge) {
+                var deltaY = (bottomEdge - currentScreen.Bounds.Bottom) / scaleY;
                 _view.Top -= deltaY;
             }
         }
@@ -448,7 +447,7 @@ namespace Galleto.ViewModels {
             var currentSize = Settings.Default.VideoCapturePos;
             var windowRect = new Rectangle((int)currentSize.X, (int)currentSize.Y, (int)currentSize.Width, (int)currentSize.Height);
 
-            var hwnd = new WindowInteropHelper(win);
+            var interopHelper = new WindowInteropHelper(win);
 
             // The saved position is scaled by the DPI of the screen that holds it, while the size
             // is scaled by the primary screen's DPI.
@@ -464,19 +463,19 @@ namespace Galleto.ViewModels {
                 // falls back to the default placement.
                 if (!(Settings.Default.VideoCapturePos.Left == 0) && !(Settings.Default.VideoCapturePos.Top == 0) &&
                         windowRect.IsRectInWorkingArea(true)) {
-                    WindowManagement.MoveWindow(hwnd.Handle, (int)(Settings.Default.VideoCapturePos.Left * secXScale), (int)(Settings.Default.VideoCapturePos.Top  * secYScale),
+                    WindowManagement.MoveWindow(interopHelper.Handle, (int)(Settings.Default.VideoCapturePos.Left * secXScale), (int)(Settings.Default.VideoCapturePos.Top  * secYScale),
                             (int)(Settings.Default.VideoCapturePos.Width * primXScale), (int)(Settings.Default.VideoCapturePos.Height * primYScale), false);
                 }
                 else {
                     // The default placement is 220,220 with a 450x450 size scaled to the primary
                     // screen's DPI.
-                    WindowManagement.MoveWindow(hwnd.Handle, 220, 220,
+                    WindowManagement.MoveWindow(interopHelper.Handle, 220, 220,
                             (int)(450 * primXScale), (int)(450 * primYScale), false);
                 }
             }
             catch (Exception e) {
                 Console.WriteLine(e.Message);
-                WindowManagement.MoveWindow(hwnd.Handle, 220, 220,
+                WindowManagement.MoveWindow(interopHelper.Handle, 220, 220,
                     (int)(450 * primXScale), (int)(450 * primYScale), false);
                 // After a failure, the default bounds are saved so the next start does not repeat
                 // the same error.

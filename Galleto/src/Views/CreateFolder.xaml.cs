@@ -126,8 +126,7 @@ namespace Galleto.Views
 
         private void CreateNewFolder(object param)
         {
-            var result = ConnectionManager.CreateFolder(FolderName).Result;
-            if (!result)
+            if (!ConnectionManager.CreateFolder(FolderName).Result)
             {
                 Error = Galleto.Localization.Localization.CreateFolderConnectionError;
                 return;

@@ -160,12 +160,12 @@ namespace Galleto.Models.Settings
         /// </summary>
         private static void RemoveFromStartup()
         {
-            var startupPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup) +
+            var shortcutPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup) +
                               "\\" + Application.ProductName + ".lnk";
 
-            if (File.Exists(startupPath))
+            if (File.Exists(shortcutPath))
             {
-                File.Delete(startupPath);
+                File.Delete(shortcutPath);
             }
         }
 

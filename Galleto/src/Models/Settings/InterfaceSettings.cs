@@ -17,7 +17,7 @@ public class InterfaceSettings : BaseInpc
     private bool _highlightByHover;
     private bool _showNotificationAtStartup;
     private bool _addToContextMenu;
-    private bool _hideNofifications;
+    private bool _hideNotifications;
     private bool _dropzoneShow;
 
     private int _captureArea;
@@ -112,12 +112,12 @@ public class InterfaceSettings : BaseInpc
         }
     }
 
-    public bool HideNofifications
+    public bool HideNotifications
     {
-        get => _hideNofifications;
+        get => _hideNotifications;
         set
         {
-            SetProperty(ref _hideNofifications, value);
+            SetProperty(ref _hideNotifications, value);
             Properties.Settings.Default.InterfaceHideNotificationAboutSuccessfulAction = value;
             Properties.Settings.Default.Save();
         }
@@ -193,16 +193,16 @@ public class InterfaceSettings : BaseInpc
             var val = (LanguageOptions)Enum.GetValues(typeof(LanguageOptions)).GetValue(value)!;
             // Only these two culture names are ever written. An enum member without a case here
             // falls back to en-En.
-            var newQ = val switch
+            var cultureName = val switch
             {
                 LanguageOptions.English => "en-En",
                 LanguageOptions.Russian => "ru-Ru",
                 _ => "en-En",
             };
 
-            WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.Culture = new CultureInfo(newQ);
-            SetProperty(ref _languageOption, newQ);
-            Properties.Settings.Default.InterfaceLanguage = newQ;
+            WPFLocalizeExtension.Engine.LocalizeDictionary.Instance.Culture = new CultureInfo(cultureName);
+            SetProperty(ref _languageOption, cultureName);
+            Properties.Settings.Default.InterfaceLanguage = cultureName;
             Properties.Settings.Default.Save();
             ContextCommandManager.EnsureRegistryState();
         }
@@ -221,7 +221,7 @@ public class InterfaceSettings : BaseInpc
         OnPropertyChanged(nameof(ShowMagnifier));
         OnPropertyChanged(nameof(ShowNotificationAtStartup));
         OnPropertyChanged(nameof(AddToContextMenu));
-        OnPropertyChanged(nameof(HideNofifications));
+        OnPropertyChanged(nameof(HideNotifications));
         OnPropertyChanged(nameof(DropzoneShow));
         OnPropertyChanged(nameof(CaptureArea));
         OnPropertyChanged(nameof(SecondLaunch));
@@ -241,7 +241,7 @@ public class InterfaceSettings : BaseInpc
         _highlightByHover = Properties.Settings.Default.InterfaceHighlightByHover;
         _showNotificationAtStartup = Properties.Settings.Default.InterfaceShowNotificationAtStartup;
         _addToContextMenu = Properties.Settings.Default.InterfaceAddContextMenu;
-        _hideNofifications = Properties.Settings.Default.InterfaceHideNotificationAboutSuccessfulAction;
+        _hideNotifications = Properties.Settings.Default.InterfaceHideNotificationAboutSuccessfulAction;
         _dropzoneShow = Properties.Settings.Default.InterfaceDropzoneShow;
         _languageOption = Properties.Settings.Default.InterfaceLanguage;
         _captureArea = Properties.Settings.Default.InterfaceCaptureArea;

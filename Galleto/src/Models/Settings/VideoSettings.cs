@@ -86,7 +86,7 @@ public class VideoSettings : BaseInpc
         get => System.Array.IndexOf(System.Enum.GetValues(typeof(SidebarPos)), (SidebarPos)_sidebarPos);
         set
         {
-            var val = (SidebarType)System.Enum.GetValues(typeof(SidebarPos)).GetValue(value)!;
+            var val = (SidebarPos)System.Enum.GetValues(typeof(SidebarPos)).GetValue(value)!;
             SetProperty(ref _sidebarPos, (int)val);
             Properties.Settings.Default.VideoSideBarPos = (int)val;
             Properties.Settings.Default.Save();

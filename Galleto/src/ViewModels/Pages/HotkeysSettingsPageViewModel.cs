@@ -74,109 +74,109 @@ namespace Galleto.ViewModels.Pages
         /// </summary>
         private void SetHotkeysListeners()
         {
-            _view.CropArea.HotKeyIsSet += (o, ex) =>
+            _view.CropArea.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.CropArea = ex.Shortcut;
+                HotkeyLine.Instance.CropArea = e.Shortcut;
             };
 
-            _view.FullScreen.HotKeyIsSet += (o, ex) =>
+            _view.FullScreen.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.FullScreen = ex.Shortcut;
+                HotkeyLine.Instance.FullScreen = e.Shortcut;
             };
 
-            _view.FreezedScreenSnap.HotKeyIsSet += (o, ex) =>
+            _view.FreezedScreenSnap.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.FreezedScreenSnap = ex.Shortcut;
+                HotkeyLine.Instance.FreezedScreenSnap = e.Shortcut;
             };
 
-            _view.LastArea.HotKeyIsSet += (o, ex) =>
+            _view.LastArea.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.LastArea = ex.Shortcut;
+                HotkeyLine.Instance.LastArea = e.Shortcut;
             };
 
-            _view.FiveSecFullScreen.HotKeyIsSet += (o, ex) =>
+            _view.FiveSecFullScreen.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.FiveSecFullScreen = ex.Shortcut;
+                HotkeyLine.Instance.FiveSecFullScreen = e.Shortcut;
             };
 
-            _view.SnapAreaAndUpload.HotKeyIsSet += (o, ex) =>
+            _view.SnapAreaAndUpload.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.SnapAreaAndUpload = ex.Shortcut;
+                HotkeyLine.Instance.SnapAreaAndUpload = e.Shortcut;
             };
 
-            _view.OpenLastImage.HotKeyIsSet += (o, ex) =>
+            _view.OpenLastImage.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.OpenLastImage = ex.Shortcut;
+                HotkeyLine.Instance.OpenLastImage = e.Shortcut;
             };
 
-            _view.ToggleDropzone.HotKeyIsSet += (o, ex) =>
+            _view.ToggleDropzone.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.ToggleDropzone = ex.Shortcut;
+                HotkeyLine.Instance.ToggleDropzone = e.Shortcut;
             };
 
-            _view.OpenFromClipboard.HotKeyIsSet += (o, ex) =>
+            _view.OpenFromClipboard.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.OpenFromClipboard = ex.Shortcut;
+                HotkeyLine.Instance.OpenFromClipboard = e.Shortcut;
             };
 
-            _view.OpenRecordPause.HotKeyIsSet += (o, ex) =>
+            _view.OpenRecordPause.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.OpenRecordPause = ex.Shortcut;
+                HotkeyLine.Instance.OpenRecordPause = e.Shortcut;
             };
 
-            _view.StopRecord.HotKeyIsSet += (o, ex) =>
+            _view.StopRecord.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.StopRecord = ex.Shortcut;
+                HotkeyLine.Instance.StopRecord = e.Shortcut;
             };
 
-            _view.ToggleWebcam.HotKeyIsSet += (o, ex) =>
+            _view.ToggleWebcam.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.ToggleWebcam = ex.Shortcut;
+                HotkeyLine.Instance.ToggleWebcam = e.Shortcut;
             };
 
-            _view.ArrowOnVideo.HotKeyIsSet += (o, ex) =>
+            _view.ArrowOnVideo.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.ArrowOnVideo = ex.Shortcut;
+                HotkeyLine.Instance.ArrowOnVideo = e.Shortcut;
             };
 
-            _view.RectOnVideo.HotKeyIsSet += (o, ex) =>
+            _view.RectOnVideo.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.RectOnVideo = ex.Shortcut;
+                HotkeyLine.Instance.RectOnVideo = e.Shortcut;
             };
 
-            _view.PenOnVideo.HotKeyIsSet += (o, ex) =>
+            _view.PenOnVideo.HotKeyIsSet += (sender, e) =>
             {
-                if (string.IsNullOrWhiteSpace(ex.Shortcut)) return;
+                if (string.IsNullOrWhiteSpace(e.Shortcut)) return;
 
-                HotkeyLine.Instance.PenOnVideo = ex.Shortcut;
+                HotkeyLine.Instance.PenOnVideo = e.Shortcut;
             };
         }
         /// <summary>
@@ -188,11 +188,8 @@ namespace Galleto.ViewModels.Pages
         {
             if (!(param is string nameHotkey)) return;
 
-            var hotkeyLine = typeof(HotkeyLine);
-            var view = _view.GetType();
-
-            var hotkeyLineProperty = hotkeyLine.GetProperty(nameHotkey);
-            var viewProperty = view.GetProperty(nameHotkey);
+            var hotkeyLineProperty = typeof(HotkeyLine).GetProperty(nameHotkey);
+            var viewProperty = _view.GetType().GetProperty(nameHotkey);
 
             // An unknown name does nothing, leaving both the binding and the display untouched.
             if (hotkeyLineProperty == default(System.Reflection.PropertyInfo)) return;

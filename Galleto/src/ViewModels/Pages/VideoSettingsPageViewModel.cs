@@ -45,7 +45,7 @@ namespace Galleto.ViewModels.Pages
             });
             // Any property change on the localization dictionary, including a culture switch,
             // retranslates the video option texts.
-            LocalizeDictionary.Instance.PropertyChanged += (a, c) =>
+            LocalizeDictionary.Instance.PropertyChanged += (sender, e) =>
             {
                 VideoSettings.VideoSettingsRetranslate();
             };
