@@ -81,7 +81,7 @@ namespace DrawingSystem.Entities
 
         protected override Size SetCoordinates()
         {
-            var lastArrowTextSize = base.SetCoordinates();
+            var size = base.SetCoordinates();
             var c = Start;
             var p = End;
             if (InverseArrow)
@@ -95,19 +95,19 @@ namespace DrawingSystem.Entities
             // The head half-width caps at 8 and its length at 16, then scales with thickness
             // relative to 6. For example, distance 50 and thickness 6 give a half-width of 5 and a
             // length of 10.
-            var angle = System.Math.Min(distance / 10, 8) * StrokeThickness / 6;
-            var higth = System.Math.Min(distance / 5, 16) * StrokeThickness / 6;
+            var halfWidth = System.Math.Min(distance / 10, 8) * StrokeThickness / 6;
+            var headLength = System.Math.Min(distance / 5, 16) * StrokeThickness / 6;
 
-            var point = c.X;
-            var secondPoint = c.Y;
+            var cx = c.X;
+            var cy = c.Y;
             // The head is laid out pointing along +y from c at length distance, then rotated by
             // the line's angle.
-            var p1 = new Point(point - angle, secondPoint + distance - higth);
-            var p2 = new Point(point + angle, secondPoint + distance - higth);
+            var p1 = new Point(cx - halfWidth, cy + distance - headLength);
+            var p2 = new Point(cx + halfWidth, cy + distance - headLength);
             // The inner points at one third width make the notched base of the head.
-            var i1 = new Point(point - angle / 3, secondPoint + distance - higth * 3 / 4);
-            var i2 = new Point(point + angle / 3, secondPoint + distance - higth * 3 / 4);
-            var end = new Point(point, secondPoint + distance);
+            var i1 = new Point(cx - halfWidth / 3, cy + distance - headLength * 3 / 4);
+            var i2 = new Point(cx + halfWidth / 3, cy + distance - headLength * 3 / 4);
+            var end = new Point(cx, cy + distance);
 
             end = RotationHelper.RotatePoint(end, c, cosAngle, sinAngle);
             var points = new PointCollection()
@@ -126,16 +126,16 @@ namespace DrawingSystem.Entities
             Canvas.SetLeft(endShape, end.X - endSize);
             Canvas.SetTop(endShape, end.Y - endSize);
 
-            var f = new PathFigure() { StartPoint = c };
-            var s = new PolyLineSegment() { Points = points };
-            f.Segments = new PathSegmentCollection() { s };
+            var figure = new PathFigure() { StartPoint = c };
+            var segment = new PolyLineSegment() { Points = points };
+            figure.Segments = new PathSegmentCollection() { segment };
 
             var geometry = new PathGeometry();
-            geometry.Figures.Add(f);
+            geometry.Figures.Add(figure);
 
             (MainShape as Path).Data = geometry;
 
-            return lastArrowTextSize;
+            return size;
         }
 
         public override History.Serializers.IEntitySerializer Serialize()

@@ -24,7 +24,7 @@ namespace DrawingSystem.Entities
         /// Stays false while the arrow is first drawn, so the caption's shapes are left out of
         /// GetMainShapes and GetExtraShapes until Commit.
         /// </summary>
-        private bool commited;
+        private bool committed;
 
         public string TextData => txt.TextData;
 
@@ -65,7 +65,7 @@ namespace DrawingSystem.Entities
         public ArrowWithText(IDrawingController ctrl, ArrowWithTextSerializer serializer) : base(ctrl, serializer)
         {
             txt = new EmbeddedText(ctrl, this.Start, this, serializer.TextData, serializer.RotationAngle);
-            commited = true;
+            committed = true;
             RefreshEntityShapes();
         }
         #endregion
@@ -74,8 +74,7 @@ namespace DrawingSystem.Entities
         {
             // Uses the "All" lists so the caption's shapes are refreshed even when the filtered
             // lists would leave them out.
-            IEnumerable<UIElement> items = GetAllMainShapes().Concat(GetAllExtraShapes());
-            ctrl.RefreshEntity(this, items);
+            ctrl.RefreshEntity(this, GetAllMainShapes().Concat(GetAllExtraShapes()));
         }
 
         #region base overrides
@@ -88,7 +87,7 @@ namespace DrawingSystem.Entities
         {
             base.Commit();
             txt.Commit();
-            commited = true;
+            committed = true;
 
             if (FirstEdit)
             {
@@ -110,7 +109,7 @@ namespace DrawingSystem.Entities
 
         public override IEnumerable<UIElement> GetMainShapes()
         {
-            return commited ? base.GetMainShapes().Concat(txt.GetMainShapes()) : base.GetMainShapes();
+            return committed ? base.GetMainShapes().Concat(txt.GetMainShapes()) : base.GetMainShapes();
         }
 
         public override IEnumerable<UIElement> GetAllMainShapes()
@@ -122,7 +121,7 @@ namespace DrawingSystem.Entities
         {
             // While editing for the first time only the caption's extra shapes are returned, which
             // hides the arrow's own handles.
-            if (!commited) return base.GetExtraShapes();
+            if (!committed) return base.GetExtraShapes();
 
             return FirstEdit ? txt.GetExtraShapes() : base.GetExtraShapes().Concat(txt.GetExtraShapes());
         }

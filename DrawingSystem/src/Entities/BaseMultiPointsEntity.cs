@@ -34,7 +34,7 @@ namespace DrawingSystem.Entities
         public double Right { get; set; }
 
         /// <summary>
-        /// Maintains a square form for SquareEntity and CircleEntity entities
+        /// Maintains a square form for Rect and Circle entities
         /// when the shift button is pressed; returns FALSE for all other entities
         /// </summary>
         protected virtual bool RectModeAllowed => true;

@@ -116,8 +116,7 @@ namespace DrawingSystem.Entities
 
         private ImageSource BlurImage(byte[] pixels, int width, int height)
         {
-            var blur = new BlurHelper(pixels, width, height);
-            var blurred = blur.Blur();
+            var blurred = new BlurHelper(pixels, width, height).Blur();
 
             // Stride is 4 bytes per Bgra32 pixel; a width of 50 gives 200.
             return BitmapSource.Create(width, height, 96, 96, PixelFormats.Bgra32, BitmapPalettes.WebPalette, blurred, width * 4);

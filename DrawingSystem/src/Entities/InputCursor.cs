@@ -72,9 +72,9 @@ namespace DrawingSystem.Entities
             int line = GetLineNum(lines, out var startChar);
             if (line > 0)
             {
-                string newLine = lines[line - 1];
+                string targetLine = lines[line - 1];
                 // find position
-                int local_pos = GetLocalPos(newLine);
+                int local_pos = GetLocalPos(targetLine);
                 // add difference
                 position = local_pos + startChar - lines[line - 1].Length - 1;
             }
@@ -86,9 +86,9 @@ namespace DrawingSystem.Entities
             int line = GetLineNum(lines, out var startChar);
             if (line < lines.Length - 1)
             {
-                string newLine = lines[line + 1];
+                string targetLine = lines[line + 1];
                 // find position
-                int local_pos = GetLocalPos(newLine);
+                int local_pos = GetLocalPos(targetLine);
                 // add difference
                 position = local_pos + startChar + lines[line].Length + 1;
             }
@@ -104,8 +104,8 @@ namespace DrawingSystem.Entities
             posY = pos.Y;
             string[] lines = txt.Text.Split('\r');
             int line = GetLineNumByCoordinates(lines, out var startChar);
-            string newLine = lines[line];
-            int local_pos = GetLocalPos(newLine);
+            string targetLine = lines[line];
+            int local_pos = GetLocalPos(targetLine);
             position = local_pos + startChar;
         }
 

@@ -81,7 +81,7 @@ namespace DrawingSystem.Entities
         /// Keeps the distance from origin and points in the nearest of the eight directions.
         /// Example: origin (0,0) and point (10,1) gives length of about 10.05, snapped to
         /// (10.05,0). If point equals origin, length is 0 and the division gives NaN; every
-        /// comparison then fails, idx stays null and point is returned unchanged.
+        /// comparison then fails, bestAngle stays null and point is returned unchanged.
         /// </summary>
         private Point RecalculateInto45Degree(Point point, Point origin)
         {
@@ -89,25 +89,25 @@ namespace DrawingSystem.Entities
             double pX = (point.X - origin.X) / length;
             double pY = (point.Y - origin.Y) / length;
 
-            double? idx = null;
-            double minPath = double.PositiveInfinity;
+            double? bestAngle = null;
+            double minDistance = double.PositiveInfinity;
             // Closeness is scored as the sum of absolute differences between the unit vector and
             // each direction's (sin, cos) pair, taking the smallest.
             foreach (double angle in PointAngles)
             {
-                double geX = Math.Abs(pX - Math.Sin(angle));
-                double geY = Math.Abs(pY - Math.Cos(angle));
-                double path = geX + geY;
-                if (path < minPath)
+                double diffX = Math.Abs(pX - Math.Sin(angle));
+                double diffY = Math.Abs(pY - Math.Cos(angle));
+                double distance = diffX + diffY;
+                if (distance < minDistance)
                 {
-                    minPath = path;
-                    idx = angle;
+                    minDistance = distance;
+                    bestAngle = angle;
                 }
             }
 
-            if (idx != null)
+            if (bestAngle != null)
             {
-                double angle = idx.GetValueOrDefault();
+                double angle = bestAngle.GetValueOrDefault();
                 pX = Math.Sin(angle);
                 pY = Math.Cos(angle);
                 // Rotates the vector (0, length) from origin by the chosen angle. Sin and cos are

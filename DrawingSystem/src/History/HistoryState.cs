@@ -23,8 +23,7 @@ namespace DrawingSystem.History
             State = globalState;
             foreach (IDrawingEntity e in entities)
             {
-                IEntitySerializer intf = e.Serialize();
-                items.Add(intf);
+                items.Add(e.Serialize());
                 // The serializer is kept even for a shape that cannot be serialized. One such
                 // shape marks the whole snapshot.
                 if (!e.IsSerialisable)
@@ -113,10 +112,10 @@ namespace DrawingSystem.History
 
             foreach (var item in items)
             {
-                IDrawingEntity t = factory.Deserialize(item);
-                if (t.IsSerialisable)
+                IDrawingEntity entity = factory.Deserialize(item);
+                if (entity.IsSerialisable)
                 {
-                    ctrl.AddCompletedEntity(t);
+                    ctrl.AddCompletedEntity(entity);
                 }
             }
 

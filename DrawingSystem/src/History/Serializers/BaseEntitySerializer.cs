@@ -63,7 +63,7 @@ namespace DrawingSystem.History.Serializers
         protected abstract int ExtendHashCode(int hashcode);
         public override bool Equals(object other)
         {
-            return other is BaseEntitySerializer state && Equals(state);
+            return other is BaseEntitySerializer serializer && Equals(serializer);
         }
         public override int GetHashCode()
         {
