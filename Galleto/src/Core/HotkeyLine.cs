@@ -15,9 +15,9 @@ namespace Galleto.Core
     public class HotkeyLine : BaseInpc
     {
         private static HotkeyLine _instance;
-        private readonly HotkeyListener _hkl = new HotkeyListener();
+        private readonly HotkeyListener _hotkeyListener = new HotkeyListener();
 
-        private Hotkey _callCropper;
+        private Hotkey _cropArea;
         private Hotkey _fullScreen;
         private Hotkey _lastArea;
         private Hotkey _fiveSecFullScreen;
@@ -39,7 +39,7 @@ namespace Galleto.Core
             // Stored combinations are registered before the press handler is attached. A press
             // arriving in between has no handler.
             SetHotkeysState();
-            _hkl.HotkeyPressed += HklHotkeyPressed;
+            _hotkeyListener.HotkeyPressed += OnHotkeyPressed;
 
             // After a settings reset, every hotkey is read again from Properties.Hotkeys and
             // re-registered.
@@ -60,7 +60,7 @@ namespace Galleto.Core
                     {
                         if (state)
                         {
-                            TrySetHotKey(ref _cancelAction, _hkl, "Escape");
+                            TrySetHotKey(ref _cancelAction, _hotkeyListener, "Escape");
                         }
                         else
                         {
@@ -68,7 +68,7 @@ namespace Galleto.Core
                             {
                                 // A false state that arrives before any true state reaches this
                                 // call before _cancelAction was ever assigned.
-                                _hkl.Remove(_cancelAction);
+                                _hotkeyListener.Remove(_cancelAction);
                             }
                             catch (Exception e)
                             {
@@ -95,13 +95,13 @@ namespace Galleto.Core
         {
             // Shows "---" until a combination has been assigned. Every getter below follows the
             // same pattern.
-            get => _callCropper?.ToString() ?? "---";
+            get => _cropArea?.ToString() ?? "---";
             set 
             { 
                 // The result of TrySetHotKey is not checked. The value is saved and the
                 // notification is raised even when registration returned false; the getter then
                 // shows "---".
-                TrySetHotKey(ref _callCropper, _hkl, value);
+                TrySetHotKey(ref _cropArea, _hotkeyListener, value);
                 Properties.Hotkeys.Default.CropArea = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(CropArea));
@@ -116,7 +116,7 @@ namespace Galleto.Core
             get => _fullScreen?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _fullScreen, _hkl, value);
+                TrySetHotKey(ref _fullScreen, _hotkeyListener, value);
                 Properties.Hotkeys.Default.FullScreen = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(FullScreen));
@@ -131,7 +131,7 @@ namespace Galleto.Core
             get => _lastArea?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _lastArea, _hkl, value);
+                TrySetHotKey(ref _lastArea, _hotkeyListener, value);
                 Properties.Hotkeys.Default.LastArea = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(LastArea));
@@ -146,7 +146,7 @@ namespace Galleto.Core
             get => _fiveSecFullScreen?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _fiveSecFullScreen, _hkl, value);
+                TrySetHotKey(ref _fiveSecFullScreen, _hotkeyListener, value);
                 Properties.Hotkeys.Default.FiveSecFullScreen = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(FiveSecFullScreen));
@@ -161,7 +161,7 @@ namespace Galleto.Core
             get => _areaAndUpload?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _areaAndUpload, _hkl, value);
+                TrySetHotKey(ref _areaAndUpload, _hotkeyListener, value);
                 Properties.Hotkeys.Default.SnapAreaAndUpload = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(SnapAreaAndUpload));
@@ -176,7 +176,7 @@ namespace Galleto.Core
             get => _openLastImage?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _openLastImage, _hkl, value);
+                TrySetHotKey(ref _openLastImage, _hotkeyListener, value);
                 Properties.Hotkeys.Default.OpenLastImage = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(OpenLastImage));
@@ -191,7 +191,7 @@ namespace Galleto.Core
             get => _toggleDropzone?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _toggleDropzone, _hkl, value);
+                TrySetHotKey(ref _toggleDropzone, _hotkeyListener, value);
                 Properties.Hotkeys.Default.ToggleDropzone = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(ToggleDropzone));
@@ -206,7 +206,7 @@ namespace Galleto.Core
             get => _freezedScreenSnap?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _freezedScreenSnap, _hkl, value);
+                TrySetHotKey(ref _freezedScreenSnap, _hotkeyListener, value);
                 Properties.Hotkeys.Default.FreezedScreenSnap = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(FreezedScreenSnap));
@@ -221,7 +221,7 @@ namespace Galleto.Core
             get => _openFromClipboard?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _openFromClipboard, _hkl, value);
+                TrySetHotKey(ref _openFromClipboard, _hotkeyListener, value);
                 Properties.Hotkeys.Default.OpenFromClipboard = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(OpenFromClipboard));
@@ -233,7 +233,7 @@ namespace Galleto.Core
             get => _openRecordPause?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _openRecordPause, _hkl, value);
+                TrySetHotKey(ref _openRecordPause, _hotkeyListener, value);
                 Properties.Hotkeys.Default.OpenRecordPause = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(OpenRecordPause));
@@ -245,7 +245,7 @@ namespace Galleto.Core
             get => _stop?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _stop, _hkl, value);
+                TrySetHotKey(ref _stop, _hotkeyListener, value);
                 Properties.Hotkeys.Default.StopRecord = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(StopRecord));
@@ -257,7 +257,7 @@ namespace Galleto.Core
             get => _toggleWebcam?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _toggleWebcam, _hkl, value);
+                TrySetHotKey(ref _toggleWebcam, _hotkeyListener, value);
                 Properties.Hotkeys.Default.ToggleWebcam = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(ToggleWebcam));
@@ -269,7 +269,7 @@ namespace Galleto.Core
             get => _arrowOnVideo?.ToString() ?? "---";
             set 
             {                 
-                TrySetHotKey(ref _arrowOnVideo, _hkl, value);
+                TrySetHotKey(ref _arrowOnVideo, _hotkeyListener, value);
                 Properties.Hotkeys.Default.ArrowOnVideo = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(ArrowOnVideo));
@@ -281,7 +281,7 @@ namespace Galleto.Core
             get => _rectOnVideo?.ToString() ?? "---";
             set 
             {
-                TrySetHotKey(ref _rectOnVideo, _hkl, value);
+                TrySetHotKey(ref _rectOnVideo, _hotkeyListener, value);
                 Properties.Hotkeys.Default.RectOnVideo = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(RectOnVideo));
@@ -293,7 +293,7 @@ namespace Galleto.Core
             get => _penOnVideo?.ToString() ?? "---";
             set 
             { 
-                TrySetHotKey(ref _penOnVideo, _hkl, value); 
+                TrySetHotKey(ref _penOnVideo, _hotkeyListener, value); 
                 Properties.Hotkeys.Default.PenOnVideo = value;
                 Properties.Hotkeys.Default.Save();
                 OnPropertyChanged(nameof(PenOnVideo));
@@ -350,30 +350,30 @@ namespace Galleto.Core
         /// </summary>
         private void SetHotkeysState()
         {
-            TrySetHotKey(ref _callCropper, _hkl, Properties.Hotkeys.Default.CropArea);
-            TrySetHotKey(ref _fullScreen, _hkl, Properties.Hotkeys.Default.FullScreen);
-            TrySetHotKey(ref _lastArea, _hkl, Properties.Hotkeys.Default.LastArea);
-            TrySetHotKey(ref _fiveSecFullScreen, _hkl, Properties.Hotkeys.Default.FiveSecFullScreen);
-            TrySetHotKey(ref _areaAndUpload, _hkl, Properties.Hotkeys.Default.SnapAreaAndUpload);
-            TrySetHotKey(ref _freezedScreenSnap, _hkl, Properties.Hotkeys.Default.FreezedScreenSnap);
-            TrySetHotKey(ref _openLastImage, _hkl, Properties.Hotkeys.Default.OpenLastImage);
-            TrySetHotKey(ref _toggleDropzone, _hkl, Properties.Hotkeys.Default.ToggleDropzone);
-            TrySetHotKey(ref _openFromClipboard, _hkl, Properties.Hotkeys.Default.OpenFromClipboard);
-            TrySetHotKey(ref _openRecordPause, _hkl, Properties.Hotkeys.Default.OpenRecordPause);
-            TrySetHotKey(ref _stop, _hkl, Properties.Hotkeys.Default.StopRecord);
-            TrySetHotKey(ref _toggleWebcam, _hkl, Properties.Hotkeys.Default.ToggleWebcam);
-            TrySetHotKey(ref _arrowOnVideo, _hkl, Properties.Hotkeys.Default.ArrowOnVideo);
-            TrySetHotKey(ref _rectOnVideo, _hkl, Properties.Hotkeys.Default.RectOnVideo);
-            TrySetHotKey(ref _penOnVideo, _hkl, Properties.Hotkeys.Default.PenOnVideo);
+            TrySetHotKey(ref _cropArea, _hotkeyListener, Properties.Hotkeys.Default.CropArea);
+            TrySetHotKey(ref _fullScreen, _hotkeyListener, Properties.Hotkeys.Default.FullScreen);
+            TrySetHotKey(ref _lastArea, _hotkeyListener, Properties.Hotkeys.Default.LastArea);
+            TrySetHotKey(ref _fiveSecFullScreen, _hotkeyListener, Properties.Hotkeys.Default.FiveSecFullScreen);
+            TrySetHotKey(ref _areaAndUpload, _hotkeyListener, Properties.Hotkeys.Default.SnapAreaAndUpload);
+            TrySetHotKey(ref _freezedScreenSnap, _hotkeyListener, Properties.Hotkeys.Default.FreezedScreenSnap);
+            TrySetHotKey(ref _openLastImage, _hotkeyListener, Properties.Hotkeys.Default.OpenLastImage);
+            TrySetHotKey(ref _toggleDropzone, _hotkeyListener, Properties.Hotkeys.Default.ToggleDropzone);
+            TrySetHotKey(ref _openFromClipboard, _hotkeyListener, Properties.Hotkeys.Default.OpenFromClipboard);
+            TrySetHotKey(ref _openRecordPause, _hotkeyListener, Properties.Hotkeys.Default.OpenRecordPause);
+            TrySetHotKey(ref _stop, _hotkeyListener, Properties.Hotkeys.Default.StopRecord);
+            TrySetHotKey(ref _toggleWebcam, _hotkeyListener, Properties.Hotkeys.Default.ToggleWebcam);
+            TrySetHotKey(ref _arrowOnVideo, _hotkeyListener, Properties.Hotkeys.Default.ArrowOnVideo);
+            TrySetHotKey(ref _rectOnVideo, _hotkeyListener, Properties.Hotkeys.Default.RectOnVideo);
+            TrySetHotKey(ref _penOnVideo, _hotkeyListener, Properties.Hotkeys.Default.PenOnVideo);
             OnPropertyChanged(string.Empty);
         }
         /// <summary>
         /// Each check is independent rather than else-if. Every field that compares equal to the
         /// pressed hotkey fires its own action.
         /// </summary>
-        private void HklHotkeyPressed(object sender, HotkeyEventArgs e)
+        private void OnHotkeyPressed(object sender, HotkeyEventArgs e)
         {     
-            if (e.Hotkey == _callCropper)
+            if (e.Hotkey == _cropArea)
             {
                 ScreenshotLine.Instance.CaptureScreen(ScreenSnapMode.ScreenSnap);
             }

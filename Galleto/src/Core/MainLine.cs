@@ -83,7 +83,7 @@ namespace Galleto.Core
         public IObservable<Unit> CancelCurrentActionObservable =>
             _cancelCurrentActionSubject.AsObservable();
 
-        public void SetSettingWindowInstance(SettingsWindow settingsWindow)
+        public void SetSettingsWindowInstance(SettingsWindow settingsWindow)
         {
             _settingsWindow = settingsWindow;
         }

@@ -133,13 +133,13 @@ namespace Galleto.Core
             _openScreenCapture.OnNext(true);
         }
 
-        private void CaptureFullScreen(bool withAwait = false)
+        private void CaptureFullScreen(bool withDelay = false)
         {
             CapturedBitmap = CopyScreen(true);
             CapturedBitmap?.Freeze();
             _screenSnapSubject.OnNext(new ScreenSnapAction
             {
-                Mode = withAwait ? ScreenSnapMode.FiveSecFullscreenSnap : ScreenSnapMode.FullScreenSnap
+                Mode = withDelay ? ScreenSnapMode.FiveSecFullscreenSnap : ScreenSnapMode.FullScreenSnap
             });       
         }
 
@@ -159,11 +159,11 @@ namespace Galleto.Core
             // editor then receives a null Source and only the file name.
             if (clipboardImage == null)
             {
-                StringCollection fileFilpList = Clipboard.GetFileDropList();
+                StringCollection fileDropList = Clipboard.GetFileDropList();
 
-                if (fileFilpList.Count >= 1)
+                if (fileDropList.Count >= 1)
                 {
-                    screenShotTransition.FileName = fileFilpList[0];
+                    screenShotTransition.FileName = fileDropList[0];
                 }
             }
 
@@ -223,13 +223,11 @@ namespace Galleto.Core
 
             if (openFileDialog.ShowDialog() != true) return;
 
-            var screenshotEditor = new ScreenshotEditor(new ScreenshotTransition
+            new ScreenshotEditor(new ScreenshotTransition
             {
                 FileName = openFileDialog.FileName,
                 Source = null
-            });
-
-            screenshotEditor.Show();
+            }).Show();
         }
 
         public void OpenImageFromUri(Uri uri)
@@ -270,13 +268,11 @@ namespace Galleto.Core
 
                                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                     {
-                                        var screenshotEditor = new ScreenshotEditor(new ScreenshotTransition()
+                                        new ScreenshotEditor(new ScreenshotTransition()
                                         {
                                             FileName = fileName,
                                             Source = (BitmapSource)bitmapSource
-                                        });
-
-                                        screenshotEditor.Show();
+                                        }).Show();
                                     }));
 
                                     // Runs only on the success path; on any exception the catch
@@ -349,7 +345,7 @@ namespace Galleto.Core
             _operationIsPending.OnNext(false);
         }
 
-        private BitmapSource CopyScreen(bool save = false)
+        private BitmapSource CopyScreen(bool fullScreen = false)
         {
             // Forces a collection before allocating a bitmap the size of the whole virtual screen.
             GC.Collect();
@@ -358,7 +354,7 @@ namespace Galleto.Core
             // left of or above the primary one.
             var bounds = System.Windows.Forms.SystemInformation.VirtualScreen;
 
-            using (var memoryImage = new Bitmap(bounds.Width + (save ? 0 : 40), bounds.Height + (save ? 0 : 40),
+            using (var memoryImage = new Bitmap(bounds.Width + (fullScreen ? 0 : 40), bounds.Height + (fullScreen ? 0 : 40),
                 System.Drawing.Imaging.PixelFormat.Format32bppRgb))
             {
                 using (var memoryGraphics = Graphics.FromImage(memoryImage))
@@ -366,9 +362,9 @@ namespace Galleto.Core
                     // For area modes the copy starts 20 pixels left and above the virtual screen
                     // and is 40 pixels wider and taller, leaving a 20 pixel margin on each side;
                     // e.g. a 1920x1080 screen at (0,0) gives a 1960x1120 bitmap copied from
-                    // (-20,-20). Full-screen captures (save = true) copy the exact bounds.
-                    memoryGraphics.CopyFromScreen(bounds.X - (save ? 0 : 20), bounds.Y - (save ? 0 : 20), 0, 0, 
-                        new System.Drawing.Size(bounds.Width + (save ? 0 : 40), bounds.Height + (save ? 0 : 40)));
+                    // (-20,-20). Full-screen captures (fullScreen = true) copy the exact bounds.
+                    memoryGraphics.CopyFromScreen(bounds.X - (fullScreen ? 0 : 20), bounds.Y - (fullScreen ? 0 : 20), 0, 0, 
+                        new System.Drawing.Size(bounds.Width + (fullScreen ? 0 : 40), bounds.Height + (fullScreen ? 0 : 40)));
                 }
 
                 return memoryImage.ToBitmapSource();

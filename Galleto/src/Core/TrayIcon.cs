@@ -25,7 +25,7 @@ namespace Galleto.Core
         {
             // Reading Context.Instance here forces the context menu to be created together with
             // the icon.
-            var trayContextMenu = Context.Instance;
+            _ = Context.Instance;
 
             _notifyIcon = new NotifyIcon
             {

@@ -117,7 +117,7 @@ namespace Galleto.Core
             _recordControl = recordControl;
         }
 
-        public void SetSettingWindowInstance(SettingsWindow settingsWindow)
+        public void SetSettingsWindowInstance(SettingsWindow settingsWindow)
         {
             _settingsWindow = settingsWindow;
         }

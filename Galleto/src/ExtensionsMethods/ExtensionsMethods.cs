@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
 using Galleto.Models;
+using Galleto.Models.Settings;
 using Galleto.Properties;
 using Galleto.Utils;
 using WPFLocalizeExtension.Extensions;
@@ -16,16 +17,16 @@ namespace Galleto.ExtensionsMethods
 {
     public static class ExtensionsMethods
     {
-        public static void SavePreviousCroppedArea(this ScreenshotTransition source)
+        public static void SavePreviousCroppedArea(this ScreenshotTransition transition)
         {
-            source?.Source?.Freeze();
+            transition?.Source?.Freeze();
 
-            ScreenshotStorageFacade.SavePrevCroppedArea(source);
+            ScreenshotStorageFacade.SavePrevCroppedArea(transition);
         }
 
         public static void SavePreviousCroppedArea(this BitmapSource source, string fileName)
         {
-            var t = new Thread(() =>
+            var thread = new Thread(() =>
             {
                 Task.Run(() =>
                 {
@@ -41,7 +42,7 @@ namespace Galleto.ExtensionsMethods
                 });
             });
 
-            t.Start();
+            thread.Start();
         }
 
         public static void SaveAsDialog(this BitmapSource source, string fileName)
@@ -51,29 +52,29 @@ namespace Galleto.ExtensionsMethods
             OpenSaveFileDialog(source, fileName);
         }
 
-        public static void SaveAsDialog(this ScreenshotTransition source)
+        public static void SaveAsDialog(this ScreenshotTransition transition)
         {
-            if (source?.Source == null) return;
+            if (transition?.Source == null) return;
 
-            source?.Source?.Freeze();
+            transition?.Source?.Freeze();
 
-            OpenSaveFileDialog(source.Source, source.FileName);
+            OpenSaveFileDialog(transition.Source, transition.FileName);
         }
 
-        public static string Save(this ScreenshotTransition source, string path)
+        public static string Save(this ScreenshotTransition transition, string path)
         {
-            if (source?.Source == null) return string.Empty;
+            if (transition?.Source == null) return string.Empty;
 
             if (!Directory.Exists(path)) return string.Empty;
 
-            source?.Source?.Freeze();
+            transition?.Source?.Freeze();
 
             GetCurrentExtensionsAndEncoder(out _, out var selectedExtension, out var bitmapEncoder);
 
-            var saveFileName = Path.GetFileName(source.FileName);
+            var saveFileName = Path.GetFileName(transition.FileName);
 
             var fullPath = Path.Combine(path, saveFileName);
-            bitmapEncoder.Frames.Add(BitmapFrame.Create(source.Source));
+            bitmapEncoder.Frames.Add(BitmapFrame.Create(transition.Source));
             using (var stream = File.Create(fullPath + selectedExtension))
             {
                 try
@@ -97,17 +98,17 @@ namespace Galleto.ExtensionsMethods
             return fullPath + selectedExtension;
         }
 
-        public static string SaveToTemp(this ScreenshotTransition source, string ext = "")
+        public static string SaveToTemp(this ScreenshotTransition transition, string ext = "")
         {
             var saveFilePath = string.Empty;
 
             IsolatedStorage.EnsureCreatedFolder("Temp");
 
-            if (source?.Source == null) return string.Empty;
+            if (transition?.Source == null) return string.Empty;
 
             if (!IsolatedStorage.GetStore().DirectoryExists("Galleto/Temp")) return saveFilePath;
 
-            source?.Source?.Freeze();
+            transition?.Source?.Freeze();
 
             GetCurrentExtensionsAndEncoder(out _, out var selectedExtension, out var bitmapEncoder);
 
@@ -116,13 +117,13 @@ namespace Galleto.ExtensionsMethods
                 selectedExtension = ext;
             }
 
-            var saveFileName = Path.GetFileNameWithoutExtension(source.FileName);
+            var saveFileName = Path.GetFileNameWithoutExtension(transition.FileName);
             if (saveFileName.Length > 50)
             {
                 saveFileName = saveFileName.Substring(0, 50);
             }
 
-            bitmapEncoder.Frames.Add(BitmapFrame.Create(source.Source));
+            bitmapEncoder.Frames.Add(BitmapFrame.Create(transition.Source));
 
             using (var store = IsolatedStorage.GetStore())
             {
@@ -134,9 +135,7 @@ namespace Galleto.ExtensionsMethods
                 using (var ms = new MemoryStream())
                 {
                     bitmapEncoder.Save(ms);
-                    var data = ms.ToArray();
-
-                    saveFilePath = IsolatedStorage.SaveFile($"Temp\\{saveFileName}{selectedExtension}", data);
+                    saveFilePath = IsolatedStorage.SaveFile($"Temp\\{saveFileName}{selectedExtension}", ms.ToArray());
                     ms.Close();
                 }
             }
@@ -144,13 +143,13 @@ namespace Galleto.ExtensionsMethods
             return saveFilePath;
         }
 
-        public static void ClearTemp(this ScreenshotTransition source)
+        public static void ClearTemp(this ScreenshotTransition transition)
         {
-            if (source == null) return;
-            source?.Source?.Freeze();
+            if (transition == null) return;
+            transition?.Source?.Freeze();
 
             GetCurrentExtensionsAndEncoder(out _, out var ext, out _);
-            var savedFilePath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(source.FileName)) + ext;
+            var savedFilePath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(transition.FileName)) + ext;
             if (File.Exists(savedFilePath))
             {
                 File.Delete(savedFilePath);
@@ -203,7 +202,7 @@ namespace Galleto.ExtensionsMethods
         {
             if (string.IsNullOrWhiteSpace(ext))
             {
-                ext = Settings.Default.EditorDefaultExtension == 0
+                ext = (Extensions)Settings.Default.EditorDefaultExtension == Extensions.Png
                     ? ".png"
                     : ".jpg";
             }
@@ -221,10 +220,8 @@ namespace Galleto.ExtensionsMethods
 
         public static T GetLocalizedValue<T>(string key)
         {
-            var result = LocExtension.GetLocalizedValue<T>(
+            return LocExtension.GetLocalizedValue<T>(
                 $"{Assembly.GetCallingAssembly().GetName().Name}:Resources:" + key, null, null);
-
-            return result;
         }
 
         public static bool IsRectInWorkingArea(this System.Drawing.Rectangle winRect, bool strict = false)
@@ -234,11 +231,11 @@ namespace Galleto.ExtensionsMethods
             foreach (var workingArea in System.Windows.Forms.Screen.AllScreens.Select(x => x.WorkingArea))
             {
                 var isTopInArea = winRect.Top >= workingArea.Top;
-                var isLeftOut = strict ? winRect.Left >= workingArea.Left : winRect.Right > workingArea.Left;
+                var isLeftInArea = strict ? winRect.Left >= workingArea.Left : winRect.Right > workingArea.Left;
                 var isBottomInArea = strict ? winRect.Bottom <= workingArea.Bottom : winRect.Top < workingArea.Bottom;
                 var isRightInArea = strict ? winRect.Right <= workingArea.Right : winRect.Left < workingArea.Right;
 
-                isInWorkingArea = isTopInArea && isLeftOut && isBottomInArea && isRightInArea;
+                isInWorkingArea = isTopInArea && isLeftInArea && isBottomInArea && isRightInArea;
 
                 if (isInWorkingArea)
                 {
@@ -264,14 +261,14 @@ namespace Galleto.ExtensionsMethods
 
         private static void GetCurrentExtensionsAndEncoder(out string filterString, out string extension, out BitmapEncoder? bitmapEncoder)
         {
-            switch (Settings.Default.EditorDefaultExtension)
+            switch ((Extensions)Settings.Default.EditorDefaultExtension)
             {
-                case 0:
+                case Extensions.Png:
                     filterString = "PNG images (*.png)|*.png";
                     extension = ".png";
                     bitmapEncoder = new PngBitmapEncoder();
                     break;
-                case 1:
+                case Extensions.Jpg:
                     filterString = "JPEG images (*.jpg)|*.jpg;*.jpeg";
                     extension = ".jpg";
                     bitmapEncoder = new JpegBitmapEncoder();
@@ -292,17 +289,15 @@ namespace Galleto.ExtensionsMethods
 
             GetCurrentExtensionsAndEncoder(out var filterString, out _, out var bitmapEncoder);
 
-            var saveFiledlg = new SaveFileDialog
+            var saveFileDialog = new SaveFileDialog
             {
                 FileName = saveFileName.Length >= 50 ? saveFileName.Substring(0, 50) : saveFileName,
                 Filter = filterString
             };
 
-            var dialogResult = saveFiledlg.ShowDialog();
+            if (saveFileDialog.ShowDialog() != true) return;
 
-            if (dialogResult != true) return;
-
-            var filePath = saveFiledlg.FileName;
+            var filePath = saveFileDialog.FileName;
 
             bitmapEncoder.Frames.Add(BitmapFrame.Create(source));
             using (var stream = File.Create(filePath))

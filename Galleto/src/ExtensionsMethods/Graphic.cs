@@ -107,23 +107,23 @@ namespace Galleto.ExtensionsMethods
             }
         }
 
-        public static System.Drawing.Bitmap BitmapSourceToBitmap(this BitmapSource srs)
+        public static System.Drawing.Bitmap BitmapSourceToBitmap(this BitmapSource source)
         {
-            srs?.Freeze();
-            if (srs.Format != PixelFormats.Bgra32)
-                srs = new FormatConvertedBitmap(srs, PixelFormats.Bgra32, null, 0);
+            source?.Freeze();
+            if (source.Format != PixelFormats.Bgra32)
+                source = new FormatConvertedBitmap(source, PixelFormats.Bgra32, null, 0);
 
-            var width = srs.PixelWidth;
-            var height = srs.PixelHeight;
-            var stride = width * ((srs.Format.BitsPerPixel + 7) / 8);
+            var width = source.PixelWidth;
+            var height = source.PixelHeight;
+            var stride = width * ((source.Format.BitsPerPixel + 7) / 8);
             var ptr = IntPtr.Zero;
 
             try
             {
                 ptr = Marshal.AllocHGlobal(height * stride);
-                srs.CopyPixels(new Int32Rect(0, 0, width, height), ptr, height * stride, stride);
-                using var btm = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppArgb, ptr);
-                return new System.Drawing.Bitmap(btm);
+                source.CopyPixels(new Int32Rect(0, 0, width, height), ptr, height * stride, stride);
+                using var bitmap = new System.Drawing.Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppArgb, ptr);
+                return new System.Drawing.Bitmap(bitmap);
             }
             finally
             {

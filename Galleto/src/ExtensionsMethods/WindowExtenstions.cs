@@ -7,19 +7,19 @@ namespace Galleto.ExtensionsMethods;
 
 public static class WindowExtenstions
 {
-    public static void MoveToCenter(this Window windowExtenstions)
+    public static void MoveToCenter(this Window window)
     {
-        windowExtenstions = windowExtenstions ?? throw new ArgumentNullException(nameof(windowExtenstions));
+        window = window ?? throw new ArgumentNullException(nameof(window));
 
-        var interop = new WindowInteropHelper(windowExtenstions);
+        var interop = new WindowInteropHelper(window);
         var workingArea = Screen.FromHandle(interop.Handle).WorkingArea;
 
         // Screen reports device pixels, and M11 converts them to WPF units. At 150% scaling M11 ≈
         // 0.667, so 1920 px becomes 1280 and an 800-wide window gets Left 240. Without a
         // presentation source the factor is 1.
-        var dpiScalingFactor = PresentationSource.FromVisual(windowExtenstions)?.CompositionTarget?.TransformFromDevice.M11 ?? 1;
+        var dpiScalingFactor = PresentationSource.FromVisual(window)?.CompositionTarget?.TransformFromDevice.M11 ?? 1;
 
-        windowExtenstions.Left = dpiScalingFactor * workingArea.Left + ((dpiScalingFactor * workingArea.Width) - windowExtenstions.Width) / 2;
-        windowExtenstions.Top = dpiScalingFactor * workingArea.Top + ((dpiScalingFactor * workingArea.Height) - windowExtenstions.Height) / 2;
+        window.Left = dpiScalingFactor * workingArea.Left + ((dpiScalingFactor * workingArea.Width) - window.Width) / 2;
+        window.Top = dpiScalingFactor * workingArea.Top + ((dpiScalingFactor * workingArea.Height) - window.Height) / 2;
     }
 }

@@ -75,7 +75,7 @@ namespace Galleto.Video
         /// <summary>
         /// Handle of the capture frame window.
         /// </summary>
-        public IntPtr WindowHandler { get; set; }
+        public IntPtr WindowHandle { get; set; }
 
         public void Record()
         {

@@ -57,7 +57,7 @@ namespace Galleto.ViewModels
             ExternalEditorsCheck();
             Console.WriteLine("| External editor check performed");
 
-            MainLine.Instance.SetSettingWindowInstance(_settingsWindow);
+            MainLine.Instance.SetSettingsWindowInstance(_settingsWindow);
             Console.WriteLine("| Settings window passed to the main line singleton successfuly");
 
             _ = TrayIcon.Instance;
@@ -69,7 +69,7 @@ namespace Galleto.ViewModels
             VideoLine.Instance.SetVideoCaptureInstance(new VideoCapture());
             VideoLine.Instance.SetStartVideoRecordInstance(new StartRecord());
             VideoLine.Instance.SetRecordControlInstance(new RecordControl());
-            VideoLine.Instance.SetSettingWindowInstance(_settingsWindow);
+            VideoLine.Instance.SetSettingsWindowInstance(_settingsWindow);
             Console.WriteLine("| Video line initializations passed");
 
             _ = HotkeyLine.Instance;

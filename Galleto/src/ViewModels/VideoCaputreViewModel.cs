@@ -237,7 +237,7 @@ namespace Galleto.ViewModels {
                 _recorder.AudioOutputDeviceGuid = Settings.Default.VideoAudioOutput;
                 _recorder.IsAudioInputDeviceEnabled = Settings.Default.VideoMicState;
                 _recorder.DeviceName = currentScreen.DeviceName;
-                _recorder.WindowHandler = _windowHandle;
+                _recorder.WindowHandle = _windowHandle;
                 // The recorder is configured completely before Record is called. The window is
                 // then locked and made click-through so clicks go to the recorded applications.
                 _recorder.Record();
