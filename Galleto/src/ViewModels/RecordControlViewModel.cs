@@ -39,7 +39,8 @@ namespace Galleto.ViewModels
                 // Show and Hide touch the window, so they are marshalled to the UI dispatcher.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    // The Hidden sidebar type keeps the panel hidden whatever the record mode state is.
+                    // The Hidden sidebar type keeps the panel hidden whatever the record mode state
+                    // is.
                     if ((SidebarType)Properties.Settings.Default.VideoSideBarType == SidebarType.Hidden)
                     {
                         _view.Hide();
